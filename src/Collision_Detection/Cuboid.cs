@@ -1,8 +1,8 @@
 #region Using Statements
 using System; using Outpost_Defender.Cs;
 using Microsoft.Xna.Framework; using Outpost_Defender.Sliders; using Outpost_Defender.Game; using Outpost_Defender.Materials; using System.Collections.Generic;
-using Microsoft.Xna.Framework.Graphics; using Outpost_Defender.Weapons; using Outpost_Defender.Npc; using Outpost_Defender.Weaponry; using Outpost_Defender.Game_Piece;
-using Outpost_Defender.Tiles; using Outpost_Defender.Projectile; using Microsoft.Xna.Framework.Input; using Outpost_Defender.Statistics; using Outpost_Defender.Game_Player;
+using Microsoft.Xna.Framework.Graphics; using Outpost_Defender.Npc; using Outpost_Defender.Game_Piece;
+using Microsoft.Xna.Framework.Input; using Outpost_Defender.Game_Player;
 using System.IO; using Microsoft.Xna.Framework.Content;
 #endregion
 

@@ -1,6 +1,5 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using Outpost_Defender.ModelMeshDataClasses;
 using Outpost_Defender.Materials;
 
 namespace Outpost_Defender.Game

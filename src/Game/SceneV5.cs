@@ -560,7 +560,7 @@ namespace Outpost_Defender.Game
             // Fuel drains once per Draw call rather than per Update, so the drain rate follows the
             // frame rate. Draining stops as soon as any failure is set, which also keeps
             // FuelDepleted from overwriting a different failure.
-            if (ActiveGamePlayer.MyMissionFailure == MissionFailureType.NotFailed)
+            if (ActiveGamePlayer.MyMissionFailure == MissionFailureType.None)
             {
                 this.ActiveGamePlayer.MyFuelLevel -= Program.GamePlayer.FuelLoss;
                 // The failure is set only when the level goes strictly below the empty level. The
@@ -709,7 +709,7 @@ namespace Outpost_Defender.Game
 
             // Only one failure texture can be chosen, since the failure is a single enum value.
             // All of them share the same centered rectangle.
-            if (ActiveGamePlayer.MyMissionFailure != MissionFailureType.NotFailed)
+            if (ActiveGamePlayer.MyMissionFailure != MissionFailureType.None)
             {
                 if (ActiveGamePlayer.MyMissionFailure == MissionFailureType.FuelDepleted)
                     Program.MyArialGuardian.MySpriteBatch.Draw(Program.Textures.FuelDepleted, raMissionFailure, Color.White);

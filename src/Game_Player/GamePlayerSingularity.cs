@@ -187,8 +187,8 @@ namespace Outpost_Defender.Game_Player
 
             // Rotates the right-stick input by the current roll, so pitch and turn follow the
             // craft's tilted axes. At zero roll, pitch maps to X and left/right maps to Y.
-            float cosOfZRotation = (float)Math.Cos(zrtRotation);
-            float sinOfZRotation = (float)Math.Sin(zrtRotation);
+            float cosOfZRotation = (float)System.Math.Cos(zrtRotation);
+            float sinOfZRotation = (float)System.Math.Sin(zrtRotation);
 
             float pitchLeftRight = cosOfZRotation * pitchSpeed + sinOfZRotation * leftRightSpeed;
             float pitchUpDown = sinOfZRotation * pitchSpeed + cosOfZRotation * leftRightSpeed;
@@ -277,7 +277,7 @@ namespace Outpost_Defender.Game_Player
                         {
                             Cuboid persistentGamePieceCuboid = myPersistentGamePiece.MyCuboidManager.MyCuboids[itr20];
                             Vector3 enemyLoc = persistentGamePieceCuboid.Center;
-                            float iDist = Math.Abs(Vector3.Distance(myLoc, enemyLoc));
+                            float iDist = System.Math.Abs(Vector3.Distance(myLoc, enemyLoc));
 
                             if (iDist < distanceThreshold)
                             {

@@ -405,20 +405,20 @@ namespace Outpost_Defender.Game_Player
         {
             Vector3 euler = Vector3.Zero;
             //roll (x-axis rotation)
-            euler.X = (float)Math.Atan2(2f * dq.Y * dq.W - 2f * dq.X * dq.Z, 1 - 2 * Math.Pow(dq.Y, 2) - 2 * Math.Pow(dq.Z, 2));
+            euler.X = (float)System.Math.Atan2(2f * dq.Y * dq.W - 2f * dq.X * dq.Z, 1 - 2 * System.Math.Pow(dq.Y, 2) - 2 * System.Math.Pow(dq.Z, 2));
 
             //pitch (z-axis rotation)
-            euler.Z = (float)Math.Asin(2f * dq.X * dq.Y + 2f * dq.Z * dq.W);
+            euler.Z = (float)System.Math.Asin(2f * dq.X * dq.Y + 2f * dq.Z * dq.W);
 
             //yaw (y-axis rotation)
-            euler.Y = (float)Math.Atan2(2f * dq.X * dq.W - 2f * dq.Y * dq.Z, 1 - 2 * Math.Pow(dq.X, 2) - 2 * Math.Pow(dq.Z, 2));
+            euler.Y = (float)System.Math.Atan2(2f * dq.X * dq.W - 2f * dq.Y * dq.Z, 1 - 2 * System.Math.Pow(dq.X, 2) - 2 * System.Math.Pow(dq.Z, 2));
 
             // This is an exact floating-point comparison, so the pole branches run only when the
             // product sums to exactly plus or minus 0.5. Values close to the pole go through the
             // general formulas above.
             if (dq.X * dq.Y + dq.Z * dq.W == 0.5) //North pole singularity
             {
-                euler.X = (float)(2 * Math.Atan2(dq.X, dq.W));
+                euler.X = (float)(2 * System.Math.Atan2(dq.X, dq.W));
                 euler.Y = 0;
             }
 
@@ -426,7 +426,7 @@ namespace Outpost_Defender.Game_Player
             // pole.
             if (dq.X * dq.Y + dq.Z * dq.W == -0.5) //South pole singularity
             {
-                euler.X = (float)(-2 * Math.Atan2(dq.X, dq.W));
+                euler.X = (float)(-2 * System.Math.Atan2(dq.X, dq.W));
                 euler.Y = 0;
             }
 

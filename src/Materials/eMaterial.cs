@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Program = Outpost_Defender.Program;
-using str = Outpost_Defender.StringConstant;
+using str = Outpost_Defender.str;
 
 namespace Outpost_Defender.Materials
 {

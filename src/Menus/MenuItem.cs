@@ -5,7 +5,7 @@ using Outpost_Defender.Collision_Detection;
 using Outpost_Defender.Game;
 using Outpost_Defender.Materials;
 using Outpost_Defender.Sliders;
-using str = Outpost_Defender.StringConstant;
+using str = Outpost_Defender.str;
 
 namespace Outpost_Defender.Menus
 {
@@ -268,7 +268,7 @@ namespace Outpost_Defender.Menus
 			isSelected = selected;
 
 			#region Item: Testing Menu
-			if (itemType == MenuItemType.Testing)
+			if (itemType == MenuItemType.StartTutorial)
 			{
 				MyName = "Start Tutorial Menu Option";
 				HighLightedStartGame = new ItemOption(this, str.MenuItems.StartTutorial);
@@ -400,7 +400,7 @@ namespace Outpost_Defender.Menus
 		{
 			if (MyMenuItemType == MenuItemType.StartGame ||
 				MyMenuItemType == MenuItemType.StartFreeFlight ||
-				MyMenuItemType == MenuItemType.Testing)
+				MyMenuItemType == MenuItemType.StartTutorial)
 			{
 				if (isHighLighted)
 				{

@@ -265,7 +265,7 @@ namespace Outpost_Defender.Npc
             {
                 // On the first frame of completion, detonates hunting missiles and returns; later
                 // frames count the delay down.
-                if (roundComplete == false && roundCompleteTime > 0 && Program.Scenes.MyScene.ActiveGamePlayer.MyMissionFailure == MissionFailure.NoFailure)
+                if (roundComplete == false && roundCompleteTime > 0 && Program.Scenes.MyScene.ActiveGamePlayer.MyMissionFailure == MissionFailureType.None)
                 {
                     roundComplete = true;
 
