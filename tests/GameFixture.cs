@@ -1,0 +1,134 @@
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.Runtime.ExceptionServices;
+using System.Threading;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+
+namespace Outpost_Defender.Tests
+{
+    /// <summary>
+    /// Starts the real game once for the test run, as Program.Main does, and runs it frame by
+    /// frame on one thread of its own, since the OpenGL context belongs to the thread that made it.
+    /// Needs a display (DISPLAY) and ALSOFT_DRIVERS=null where there is no sound device.
+    /// </summary>
+    public sealed class GameFixture : IDisposable
+    {
+        readonly BlockingCollection<Action> work = new BlockingCollection<Action>();
+        public OutpostDefender Game { get; private set; }
+
+        public GameFixture()
+        {
+            new Thread(() => { foreach (Action action in work.GetConsumingEnumerable()) action(); }) { IsBackground = true }.Start();
+            Do(Start);
+        }
+
+        /// <summary>
+        /// Starts a new game as Program.Main does, dropping the one before and its scene; the
+        /// first frame then loads the content and queues the menu scene.
+        /// </summary>
+        public void Start()
+        {
+            Game?.Dispose();
+            Program.Scenes.MyScene = null;
+            Program.MyStopWatch = new Stopwatch();
+            Program.MyArialGuardian = Game = new OutpostDefender();
+            // One Update and one Draw per frame, however long a frame takes.
+            Game.IsFixedTimeStep = false;
+        }
+
+        /// <summary>
+        /// Runs the action on the game's thread and rethrows what it threw, assertions included.
+        /// </summary>
+        public void Do(Action action)
+        {
+            ExceptionDispatchInfo error = null;
+            using (var done = new ManualResetEventSlim())
+            {
+                work.Add(() =>
+                {
+                    try { action(); }
+                    catch (Exception e) { error = ExceptionDispatchInfo.Capture(e); }
+                    finally { done.Set(); }
+                });
+                done.Wait();
+            }
+            error?.Throw();
+        }
+
+        public void Frames(int count)
+        {
+            for (int i = 0; i < count; i++)
+                Game.RunOneFrame();
+        }
+
+        /// <summary>
+        /// Gives the pad state the way the code reads it once a pad has changed.
+        /// </summary>
+        public static void Pad(GamePadState state)
+        {
+            Program.MyGamePadState = Program.ActiveGamePadState = state;
+        }
+
+        public static GamePadState Buttons(params Buttons[] buttons)
+        {
+            Buttons pressed = 0;
+            foreach (Buttons button in buttons)
+                pressed |= button;
+            return new GamePadState(new GamePadThumbSticks(), new GamePadTriggers(), new GamePadButtons(pressed),
+                new GamePadDPad(ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released));
+        }
+
+        public static GamePadState Sticks(Vector2 left, Vector2 right)
+        {
+            return new GamePadState(new GamePadThumbSticks(left, right), new GamePadTriggers(), new GamePadButtons(), new GamePadDPad());
+        }
+
+        /// <summary>
+        /// Presses the buttons for one frame, then releases them for one.
+        /// </summary>
+        public void Tap(params Buttons[] buttons)
+        {
+            Pad(Buttons(buttons));
+            Frames(1);
+            Pad(new GamePadState());
+            Frames(1);
+        }
+
+        /// <summary>
+        /// Ends the splash that stays over a new scene, as its timeout does.
+        /// </summary>
+        public void EndSplash()
+        {
+            Program.SplashScreens.SplashTimeStart = Environment.TickCount - 13 * 1000;
+            Frames(1);
+        }
+
+        /// <summary>
+        /// Queues the scene as the menu and the tutorials do, runs the frames that load it behind
+        /// its splash, then ends the splash.
+        /// </summary>
+        public void LoadScene(string fileName)
+        {
+            Pad(new GamePadState());
+            Frames(1);
+            Game.NewSceneV5(fileName, Program.SplashScreens.ssMenu);
+            Frames(2);
+            Assert.False(Program.SplashScreens.DrawSplashScreen2);
+            EndSplash();
+        }
+
+        public void Dispose()
+        {
+            Do(() => Game.Dispose());
+            work.CompleteAdding();
+        }
+    }
+
+    [CollectionDefinition("Game")]
+    public class GameCollection : ICollectionFixture<GameFixture>
+    {
+    }
+}
