@@ -289,7 +289,7 @@ namespace Outpost_Defender.Game
             // carries over. Paging on from here goes to the menu scene.
             if (MyName == Program.Scenes.Id.Od10HunterTutorial)
             {
-                Program.Scenes.MyIndex = 4;
+                Program.Scenes.MyIndex = 3;
                 Program.UpdateGamePad();
                 Program.Textures.MyOverLays.Add(Program.MyArialGuardian.Content.Load<Texture2D>(textureFolder + "Enemy Combatants Are Equipped"));
                 Program.Textures.MyOverLays.Add(Program.MyArialGuardian.Content.Load<Texture2D>(textureFolder + "However Hunter Missiles"));
