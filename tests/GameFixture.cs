@@ -74,16 +74,7 @@ namespace Outpost_Defender.Tests
 
         public static GamePadState Buttons(params Buttons[] buttons)
         {
-            Buttons pressed = 0;
-            foreach (Buttons button in buttons)
-                pressed |= button;
-            return new GamePadState(new GamePadThumbSticks(), new GamePadTriggers(), new GamePadButtons(pressed),
-                new GamePadDPad(ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released));
-        }
-
-        public static GamePadState Sticks(Vector2 left, Vector2 right)
-        {
-            return new GamePadState(new GamePadThumbSticks(left, right), new GamePadTriggers(), new GamePadButtons(), new GamePadDPad());
+            return new GamePadState(Vector2.Zero, Vector2.Zero, 0, 0, buttons);
         }
 
         /// <summary>
