@@ -412,9 +412,9 @@ namespace Outpost_Defender.Game
         #region Draw SceneV5
 
         /// <summary>
-        /// Draws the score as six digit sprites, peeling off one place value at a time. Digits is
-        /// indexed by the quotient, so a score of 1,000,000 or more gives 10 or more at the first
-        /// place. A negative score gives a negative index.
+        /// Draws the score as six digit sprites, peeling off one place value at a time. Each place
+        /// is clamped to 9, so a score past the winning 999,999 shows as 999999. A negative score
+        /// gives a negative index.
         /// </summary>
         void ShowGamePlayerScore()
         {
@@ -424,6 +424,7 @@ namespace Outpost_Defender.Game
             for (int i = 0; i < HundredKDivisors.Length; i++)
             {
                 currentDigit = remainingScore / HundredKDivisors[i];
+                if (currentDigit > 9) currentDigit = 9;
                 Program.MyArialGuardian.MySpriteBatch.Draw(Program.Textures.Digits[currentDigit], raPointsScored[colIdx++], Color.White);
                 remainingScore -= currentDigit * HundredKDivisors[i];
             }
