@@ -129,7 +129,7 @@ namespace Outpost_Defender.Tests
 
                 // Turning with the right stick steers the guided missile; the straight one keeps its heading.
                 var launched = straight.InFlightRotation;
-                GameFixture.Pad(new GamePadState(Vector2.Zero, Vector2.UnitX, 0, 0, new Buttons[0]));
+                GameFixture.Pad(GameFixture.Sticks(Vector2.Zero, Vector2.UnitX));
                 Updates(10);
                 Assert.NotEqual(launched, Player.RunTimeRotation);
                 Assert.Equal(Player.RunTimeRotation, guided.InFlightRotation);

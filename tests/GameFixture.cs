@@ -77,6 +77,11 @@ namespace Outpost_Defender.Tests
             return new GamePadState(Vector2.Zero, Vector2.Zero, 0, 0, buttons);
         }
 
+        public static GamePadState Sticks(Vector2 left, Vector2 right)
+        {
+            return new GamePadState(left, right, 0, 0, new Buttons[0]);
+        }
+
         /// <summary>
         /// Presses the buttons for one frame, then releases them for one.
         /// </summary>

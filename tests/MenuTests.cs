@@ -1,4 +1,7 @@
+using System.Collections;
+using System.Reflection;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -43,7 +46,7 @@ namespace Outpost_Defender.Tests
         float Pitch(Game_Player.GamePlayerSingularity player)
         {
             float before = player.xRotation;
-            GameFixture.Pad(new GamePadState(Vector2.Zero, Vector2.UnitY, 0, 0, new Buttons[0]));
+            GameFixture.Pad(GameFixture.Sticks(Vector2.Zero, Vector2.UnitY));
             game.Frames(1);
             GameFixture.Pad(new GamePadState());
             return player.xRotation - before;
@@ -99,21 +102,42 @@ namespace Outpost_Defender.Tests
             });
         }
 
-        // Whether a launch then plays no sound cannot be seen: SoundEffect.Play takes its instance
-        // from MonoGame's internal pool and does not hand it out.
+        // Sounds playing now: SoundEffect.Play takes its instance from MonoGame's pool, which
+        // lists it as playing until an update finds it stopped.
+        static int PlayingSounds()
+        {
+            var pool = typeof(SoundEffect).Assembly.GetType("Microsoft.Xna.Framework.Audio.SoundEffectInstancePool");
+            return ((IList)pool.GetField("_playingInstances", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Count;
+        }
+
+        // Fires a missile from the menu's craft and gives the number of sounds that started with it.
+        int LaunchSounds()
+        {
+            int before = PlayingSounds();
+            GameFixture.Pad(GameFixture.Buttons(Buttons.RightShoulder));
+            game.Frames(1);
+            int started = PlayingSounds() - before;
+            GameFixture.Pad(new GamePadState());
+            return started;
+        }
+
         [Fact]
-        public void AOnTheSoundItemTurnsSoundEffectsOffAndShowsSoundOff()
+        public void AOnTheSoundItemTurnsSoundEffectsOffSoMissileLaunchesPlayNoSound()
         {
             game.Do(() =>
             {
                 Program.Sounds.PlaySoundEffects = true;
                 game.LoadScene(Program.Scenes.FileNames.MenuScene);
                 var item = Highlight(Program.PlaySoundIndex);
+                Assert.Equal(1, LaunchSounds());
 
                 game.Tap(Buttons.A);
-
                 Assert.False(Program.Sounds.PlaySoundEffects);
                 Assert.Equal(str.MenuItems.SoundOff, DrawnModel(item));
+                // Both bumpers released for about 42 updates arm the next missile.
+                game.Frames(42);
+                Assert.Equal(0, LaunchSounds());
+                Assert.Equal(2, Program.Scenes.MyScene.ActiveGamePlayer.MyHumanMissileManager.IdxHumanMissile);
                 Program.Sounds.PlaySoundEffects = true;
             });
         }
