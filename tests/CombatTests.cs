@@ -51,23 +51,6 @@ namespace Outpost_Defender.Tests
             return destroyer;
         }
 
-        /// <summary>
-        /// A texture of one plain colour, to tell from the screen what the HUD drew where.
-        /// </summary>
-        Texture2D Plain(Color color)
-        {
-            var texture = new Texture2D(game.Game.GraphicsDevice, 1, 1);
-            texture.SetData(new[] { color });
-            return texture;
-        }
-
-        Color Pixel(Point at)
-        {
-            var pixel = new Color[1];
-            game.Game.GraphicsDevice.GetBackBufferData(new Rectangle(at.X, at.Y, 1, 1), pixel, 0, 1);
-            return pixel[0];
-        }
-
         [Fact]
         public void AOnStartCombatLoadsTheGameWhoseNpcsMoveAlongTheirPaths()
         {
@@ -225,9 +208,9 @@ namespace Outpost_Defender.Tests
                 var viewport = game.Game.GraphicsDevice.Viewport;
                 try
                 {
-                    Program.Textures.GameCompleteMessage = Plain(Color.Magenta);
+                    Program.Textures.GameCompleteMessage = game.Plain(Color.Magenta);
                     game.Frames(1);
-                    Assert.Equal(Color.Magenta, Pixel(new Point(viewport.Width / 2, viewport.Height * 45 / 100)));
+                    Assert.Equal(Color.Magenta, game.Pixel(new Point(viewport.Width / 2, viewport.Height * 45 / 100)));
                 }
                 finally { Program.Textures.GameCompleteMessage = message; }
             });
@@ -252,9 +235,9 @@ namespace Outpost_Defender.Tests
                 var digits = Program.Textures.Digits;
                 try
                 {
-                    Program.Textures.Digits = Enumerable.Range(0, 10).Select(digit => Plain(colour(digit))).ToList();
+                    Program.Textures.Digits = Enumerable.Range(0, 10).Select(digit => game.Plain(colour(digit))).ToList();
                     game.Frames(1);
-                    Assert.Equal("000500".Select(c => colour(c - '0')), centres.Select(Pixel));
+                    Assert.Equal("000500".Select(c => colour(c - '0')), centres.Select(game.Pixel));
                 }
                 finally { Program.Textures.Digits = digits; }
             });

@@ -24,24 +24,19 @@ namespace Outpost_Defender.Tests
 
         /// <summary>
         /// Runs one frame with the fuel-depleted and pause overlays drawn in plain magenta, and
-        /// returns the colour it left at the centre of the screen, inside both overlays (read back
-        /// after the frame is shown, which the software OpenGL under Xvfb leaves in place).
+        /// returns the colour it left at the centre of the screen, inside both overlays.
         /// </summary>
         Color CentreOfNextFrame()
         {
-            GraphicsDevice device = game.Game.GraphicsDevice;
             Texture2D fuelDepleted = Program.Textures.FuelDepleted, paused = Program.SplashScreens.ssPaused;
-            var pixel = new Color[1];
-            using (var magenta = new Texture2D(device, 1, 1))
+            using (var magenta = game.Plain(Color.Magenta))
             {
-                magenta.SetData(new[] { Color.Magenta });
                 Program.Textures.FuelDepleted = Program.SplashScreens.ssPaused = magenta;
                 try { game.Frames(1); }
                 finally { Program.Textures.FuelDepleted = fuelDepleted; Program.SplashScreens.ssPaused = paused; }
             }
-            PresentationParameters screen = device.PresentationParameters;
-            device.GetBackBufferData(new Rectangle(screen.BackBufferWidth / 2, screen.BackBufferHeight / 2, 1, 1), pixel, 0, 1);
-            return pixel[0];
+            Viewport screen = game.Game.GraphicsDevice.Viewport;
+            return game.Pixel(new Point(screen.Width / 2, screen.Height / 2));
         }
 
         /// <summary>

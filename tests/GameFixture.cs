@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.Runtime.ExceptionServices;
 using System.Threading;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
@@ -80,6 +81,27 @@ namespace Outpost_Defender.Tests
         public static GamePadState Sticks(Vector2 left, Vector2 right)
         {
             return new GamePadState(left, right, 0, 0, new Buttons[0]);
+        }
+
+        /// <summary>
+        /// A texture of one plain colour, to tell from the screen what a frame drew where.
+        /// </summary>
+        public Texture2D Plain(Color color)
+        {
+            var texture = new Texture2D(Game.GraphicsDevice, 1, 1);
+            texture.SetData(new[] { color });
+            return texture;
+        }
+
+        /// <summary>
+        /// The colour the last frame left at a point of the screen, read back after it was shown,
+        /// which the software OpenGL under Xvfb leaves in place.
+        /// </summary>
+        public Color Pixel(Point at)
+        {
+            var pixel = new Color[1];
+            Game.GraphicsDevice.GetBackBufferData(new Rectangle(at.X, at.Y, 1, 1), pixel, 0, 1);
+            return pixel[0];
         }
 
         /// <summary>
