@@ -148,6 +148,31 @@ namespace Outpost_Defender.Tests
         }
 
         [Fact]
+        public void TheDestroyersShrapnelTurnsWithItsSpin()
+        {
+            game.Do(() =>
+            {
+                var destroyer = LoadCombat().MyNpcs[0];
+                // The second gel burst sits 1500 along x; it spins 10 degrees a step of
+                // AnglocityCalibration, 0.1, so one degree each update of the explosion.
+                var gel = destroyer.MyShrapnelManager.MyShrapnel[1];
+                gel.yAnglocity = MathHelper.ToRadians(10);
+                destroyer.StartExplosion();
+                Updates(2);
+                int time = destroyer.MyShrapnelManager.TimeElapsed;
+                Vector3 first = gel.ShrapnelPosition - destroyer.MyPathPointManager.CurrentPosition;
+                Updates(45);
+                int turned = destroyer.MyShrapnelManager.TimeElapsed - time;
+                Vector3 later = gel.ShrapnelPosition - destroyer.MyPathPointManager.CurrentPosition;
+
+                Assert.True(turned > 0);
+                Assert.Equal(first.Length(), later.Length(), 1);
+                double angle = MathHelper.ToDegrees((float)System.Math.Acos(Vector3.Dot(Vector3.Normalize(first), Vector3.Normalize(later))));
+                Assert.Equal(turned, angle, 0);
+            });
+        }
+
+        [Fact]
         public void TheDestroyersHunterMissileHomesOnThePlayerAndDefeatsHim()
         {
             game.Do(() =>

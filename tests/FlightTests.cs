@@ -88,6 +88,30 @@ namespace Outpost_Defender.Tests
         }
 
         [Fact]
+        public void CollisionVolumesFollowTheirPieceOnResetAndSpheresTurnWithTheirOwner()
+        {
+            game.Do(() =>
+            {
+                game.LoadScene(Program.Scenes.FileNames.GameScreen);
+                var pieces = Program.Scenes.MyScene.MyPersistentGamePieceManager;
+                var volume = pieces.MyGamePieces[0].MyCdVolumeManager.MyCdVolumes[0];
+
+                // Moved 1000 along x and turned a quarter about z, the outpost's volume, raised 300
+                // on the outpost's own y, stands 300 beside it on -x, where it is drawn.
+                pieces.MyGamePieces[0].PositionV3 += new Vector3(1000, 0, 0);
+                pieces.MyGamePieces[0].zRotation = MathHelper.PiOver2;
+                pieces.Reset();
+                Vector3 centre = new Vector3(volume.xMin + volume.xMax, volume.yMin + volume.yMax, volume.zMin + volume.zMax) / 2;
+                Vector3 drawn = pieces.MyGamePieces[0].PositionV3 - new Vector3(300, 0, 0);
+                Assert.InRange(Vector3.Distance(drawn, volume.CdVolumePosition), 0, 0.1f);
+                Assert.InRange(Vector3.Distance(drawn, centre), 0, 0.1f);
+
+                Player.RunTimeRotation = new Vector3(0.3f, 0.5f, 0.7f);
+                Assert.Equal(Matrix.CreateFromYawPitchRoll(0.5f, 0.3f, 0.7f), Player.MySpheroidManager.MySpheroids[0].SpheroidRotationMatrix);
+            });
+        }
+
+        [Fact]
         public void FlyingIntoTheGroundOrTheOutpostCrashesAndPastABoundLeavesTheBattleSpace()
         {
             game.Do(() =>

@@ -107,15 +107,11 @@ namespace Outpost_Defender.Collision_Detection
             MyRotationOffsetModel = new V3RotaryPosition(0);
             MyScaleModel = new V3LinearPosition(0);
 
-            float rxOffset = 0;
-            float ryOffset = 0;
-            float rzOffset = 0;
-
             string assetName = "Game/Transparent Cube.fbx";
             string xnaAssetName = "Models/Cuboids/Transparent Cube";
 
-            // A missing asset file is swallowed, leaving RawVertexData, Locations, the bounds and
-            // MyXnaModel unset; Draw and CalculateMinMax then fail on them.
+            // A missing asset file is passed on to the caller, since Draw and CalculateMinMax
+            // need RawVertexData, Locations and MyXnaModel.
             try
             {
                 Stream stream = TitleContainer.OpenStream(assetName);
@@ -159,14 +155,12 @@ namespace Outpost_Defender.Collision_Detection
                     if (MyGamePiece != null)
                         for (int cnt = 0; cnt < RawVertexData.Count; cnt++)
                         {
-                            // Scale, then rotation X, Y, Z, then translation; row-vector matrices
-                            // apply left to right, so changing the order moves the vertices.
+                            // Scale, then the same rotation and position that Draw uses; row-vector
+                            // matrices apply left to right, so changing the order moves the vertices.
                             Locations.Add(Vector3.Transform(RawVertexData[cnt] * MyScaleModel.ScaleV3,
-                                Matrix.CreateRotationX(MyGamePiece.xRotation + rxOffset) *
-                                Matrix.CreateRotationY(MyGamePiece.yRotation + ryOffset) *
-                                Matrix.CreateRotationZ(MyGamePiece.zRotation + rzOffset)
+                                CdVolumeRotationMatrix
                                 *
-                                Matrix.CreateTranslation(MyGamePiece.PositionV3 + this.PositionOffsetV3)));
+                                Matrix.CreateTranslation(CdVolumePosition)));
                         }
 
                     // Starting from the extremes makes the first vertex set every bound.
@@ -210,16 +204,19 @@ namespace Outpost_Defender.Collision_Detection
             }
             catch (FileNotFoundException)
             {
+                throw;
             }
         }
         #endregion constructor
 
         /// <summary>
-        /// Recomputes the bounds from the current Locations; with an empty list the bounds stay
-        /// inverted (min above max), and a null list throws.
+        /// Places Locations again from the piece's current position and rotation, then recomputes
+        /// the bounds from them; with an empty list the bounds stay inverted (min above max), and a
+        /// null list throws.
         /// </summary>
         public void CalculateMinMax()
         {
+            Matrix placement = CdVolumeRotationMatrix * Matrix.CreateTranslation(CdVolumePosition);
             xMin = float.MaxValue;
             yMin = float.MaxValue;
             zMin = float.MaxValue;
@@ -229,7 +226,7 @@ namespace Outpost_Defender.Collision_Detection
 
             for (int cnt = 0; cnt < Locations.Count; cnt++)
             {
-                Vector3 V3 = Locations[cnt];
+                Vector3 V3 = Locations[cnt] = Vector3.Transform(RawVertexData[cnt] * MyScaleModel.ScaleV3, placement);
 
 
                 if (xMin > V3.X)

@@ -189,6 +189,7 @@ namespace Outpost_Defender.Collision_Detection
         public ShrapnelSingularity(ShrapnelManager manager, int idx)
         {
             MyShrapnelManager = manager;
+            MyIndex = idx;
             MyName = Program.Script.Directives[Program.Script.Index++];
             MyAssetName = Program.Script.Directives[Program.Script.Index++];
             MyGamePiece = manager.MyGamePiece;
@@ -299,8 +300,8 @@ namespace Outpost_Defender.Collision_Detection
             }
         }
         /// <summary>
-        /// The base rotation offset is applied first and the owner's rotation second. XNA
-        /// multiplies row vectors, so the offset spins inside the owner's frame.
+        /// The rotation offset, with its angular drift, is applied first and the owner's rotation
+        /// second. XNA multiplies row vectors, so the offset spins inside the owner's frame.
         /// </summary>
         private Matrix shrapnelRotationMatrix
         {
@@ -309,7 +310,7 @@ namespace Outpost_Defender.Collision_Detection
                 Vector3 selectedRotation = SelectedRotation;
                 // CreateFromYawPitchRoll takes yaw, pitch and roll, which is why Y, X and Z are
                 // passed in that order.
-                Matrix returnMatrix = Matrix.CreateFromYawPitchRoll(RotationOffsetModel.yRotation, RotationOffsetModel.xRotation, RotationOffsetModel.zRotation) *
+                Matrix returnMatrix = Matrix.CreateFromYawPitchRoll(yAngularOffset, xAngularOffset, zAngularOffset) *
                     Matrix.CreateFromYawPitchRoll(selectedRotation.Y, selectedRotation.X, selectedRotation.Z);
                 return returnMatrix;
             }

@@ -182,11 +182,8 @@ namespace Outpost_Defender.Collision_Detection
         {
             get
             {
-                // The radius components are also fed in here as yaw, pitch and roll, so changing
-                // the radius changes the sphere's orientation as well.
-                return Matrix.CreateFromYawPitchRoll((float)MyRadiusModel.yPosition, (float)MyRadiusModel.xPosition,
-                    (float)MyRadiusModel.zPosition) *
-                    Matrix.CreateFromYawPitchRoll(SelectedRotation.Y, SelectedRotation.X, SelectedRotation.Z);
+                // The sphere turns with its owner; the radius only scales it, in Draw.
+                return Matrix.CreateFromYawPitchRoll(SelectedRotation.Y, SelectedRotation.X, SelectedRotation.Z);
             }
         }
         public void Draw(Camera camera)

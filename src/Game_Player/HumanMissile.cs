@@ -139,7 +139,7 @@ namespace Outpost_Defender.Game_Player
             // The position offset is added to the crosshair position in Fire. Here the missile
             // starts 20 units below the crosshair and 20 units along z.
             PositionOffsetModel = new V3LinearPosition(new Vector3(0, -20, 20), "Position Offset");
-            RotationOffsetModel = new V3RotaryPosition(new Vector3(0, -90, 0), "Rotation Offset");
+            RotationOffsetModel = new V3RotaryPosition(new Vector3(0, MathHelper.ToRadians(-90), 0), "Rotation Offset");
             ScaleData = new V3LinearPosition(new Vector3(160), "Scale");
 
             // Create the ShrapnelSingularity instance

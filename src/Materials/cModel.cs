@@ -52,8 +52,8 @@ namespace Outpost_Defender.Materials
                         setEffectParameterV1(effectCopy, "TextureEnabled", false);
                     }
 
-                    // DiffuseColor is a Vector3, so it is passed on. SpecularPower is a float,
-                    // which setEffectParameterV1 does not handle, so this call sets nothing.
+                    // DiffuseColor is a Vector3 and SpecularPower a float; an effect without the
+                    // parameter is left as it is.
                     setEffectParameterV1(effectCopy, "DiffuseColor", tag.Color);
                     setEffectParameterV1(effectCopy, "SpecularPower", tag.SpecularPower);
 
@@ -144,6 +144,8 @@ namespace Outpost_Defender.Materials
                 effect.Parameters[paramName].SetValue((Matrix)val);
             else if (val is Texture2D)
                 effect.Parameters[paramName].SetValue((Texture2D)val);
+            else if (val is float)
+                effect.Parameters[paramName].SetValue((float)val);
         }
         
         /// <summary>

@@ -59,9 +59,8 @@ namespace Outpost_Defender.Sliders
             RotaryAxes = new List<VirtualRotaryPositionSlider>();
             for (Int32 c = 0; c < Program.MaterialIndex.NumberPositionAxes; c++)
             {
-                // The cast truncates the incoming value, and is then passed to the slider with no
-                // conversion from radians to degrees, unlike the xRotation setter.
-                RotaryAxes.Add(new VirtualRotaryPositionSlider((Int32)AxisValues[c], GetAxisName(c)));
+                // Radians in, rounded to whole degrees as the xRotation setter does.
+                RotaryAxes.Add(new VirtualRotaryPositionSlider(Convert.ToInt32(MathHelper.ToDegrees(AxisValues[c])), GetAxisName(c)));
             }
             MyName = modelName;
         }
