@@ -123,7 +123,7 @@ namespace Outpost_Defender
         /// <summary>
         /// Returns the angle in degrees, from 0 to 180. A zero-length vector normalizes to NaN
         /// components, so the result is then NaN. Rounding can push the dot product of parallel
-        /// vectors just past 1, and acos then returns NaN as well.
+        /// vectors just past 1, so it is held to -1..1 before acos.
         /// </summary>
         public static float angleBetween(Vector3 v1, Vector3 v2)
         {
@@ -131,7 +131,7 @@ namespace Outpost_Defender
             a.Normalize();
             Vector3 b = v2;
             b.Normalize();
-            float mylength = Vector3.Dot(a, b);
+            float mylength = MathHelper.Clamp(Vector3.Dot(a, b), -1f, 1f);
             float radAngle = acos(mylength);
             float retM = radAngle * 180f / MathHelper.Pi;
             return retM;
@@ -743,9 +743,6 @@ namespace Outpost_Defender
                     OldGamePadState1 = GamePadState1;
 
                     CallingPlayerIndex = PlayerIndex.One;
-                    // This early return skips the active-pad refresh below whenever pad one
-                    // changed. The other branches fall through to that refresh.
-                    return;
                 }
                 else
                 {

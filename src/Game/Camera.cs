@@ -217,7 +217,7 @@ namespace Outpost_Defender.Game
 
         /// <summary>
         /// Stored on Program.GamePlayer, so every camera shares one value. The setter limits it to
-        /// the range 0 to 20.
+        /// the range 0 to 1, since a lerp amount past 1 overshoots newpos.
         /// </summary>
         public float SpringyNuss
         {
@@ -227,7 +227,7 @@ namespace Outpost_Defender.Game
             }
             set
             {
-                Program.GamePlayer.SpringyNuss = MathHelper.Clamp(value, 0, 20);
+                Program.GamePlayer.SpringyNuss = MathHelper.Clamp(value, 0, 1);
             }
         }
 

@@ -581,8 +581,8 @@ namespace Outpost_Defender.Game
         {
             if (Program.StopWatchEnabled)
             {
-                // The values stored are raw stopwatch ticks scaled by 1000 despite the names. The
-                // displayed number is therefore ticks times 1000, not milliseconds.
+                // The timings are read in milliseconds and kept in microseconds, so the colour
+                // thresholds below are 0.5, 1 and 3 ms.
                 updateSum += (int)(Program.DiagnosticsTimeAsFloat * 1000);
                 drawSum += (int)(Program.DrawTimeAsMilliSeconds * 1000);
                 count++;
@@ -601,14 +601,13 @@ namespace Outpost_Defender.Game
                 if (updateTime > 3000) PrintColor = Range3;
                 else if (updateTime > 1000) PrintColor = Range2;
                 else if (updateTime > 500) PrintColor = Range1;
-                // This second color choice tests remainingScore, which still holds whatever the
-                // previous display method left there. It always replaces the color chosen from
-                // updateTime on the lines above.
-                if (remainingScore > 5000)
+                // This second color choice also tests updateTime, and replaces the color chosen
+                // on the lines above.
+                if (updateTime > 5000)
                 { PrintColor = Color.Red; }
-                else if (remainingScore > 2500)
+                else if (updateTime > 2500)
                 { PrintColor = Color.Yellow; }
-                else if (remainingScore > 1250)
+                else if (updateTime > 1250)
                 { PrintColor = Color.Green; }
                 else
                 { PrintColor = Color.CornflowerBlue; }

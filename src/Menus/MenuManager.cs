@@ -115,11 +115,13 @@ namespace Outpost_Defender.Menus
         #region Methods
         
         /// <summary>
-        /// Resets only the index; the highlight flag on the old item is not moved to item 0.
+        /// Moves the index and the highlight back to item 0.
         /// </summary>
         public void Reset()
         {
+            MyMenuItems[ menuItemIndex ].IsHighLighted = false;
             menuItemIndex = 0;
+            MyMenuItems[ menuItemIndex ].IsHighLighted = true;
         }
 
         /// <summary>
