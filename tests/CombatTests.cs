@@ -148,6 +148,35 @@ namespace Outpost_Defender.Tests
         }
 
         [Fact]
+        public void AMissileStopsAtAWallThinnerThanItself()
+        {
+            game.Do(() =>
+            {
+                LoadCombat();
+                Player.RunTimeRotation = new Vector3(0, MathHelper.PiOver2, 0);
+                game.Tap(Buttons.RightShoulder);
+                var missile = Player.MyHumanMissileManager.MyHumanMissiles[0];
+                Vector3 at = missile.InFlightPosition;
+                Updates(1);
+                Vector3 step = missile.InFlightPosition - at;
+                Assert.Equal(0, step.Z);
+
+                // The outpost's volume, set six steps ahead, becomes a wall 600 long on the flight
+                // but only 8 thick on z, less than the missile's own 20.
+                var piece = Program.Scenes.MyScene.MyPersistentGamePieceManager.MyGamePieces[0];
+                var wall = piece.MyCdVolumeManager.MyCdVolumes[0];
+                wall.MyScaleModel.SetScaleV3(new Vector3(300, 300, 4));
+                piece.PositionV3 = missile.InFlightPosition + 6 * step - wall.PositionOffsetV3;
+                piece.Reset();
+                Assert.Equal(8, wall.zMax - wall.zMin, 1);
+
+                Updates(15, () => missile.IsExploding);
+                Assert.True(missile.IsExploding);
+                Assert.InRange(missile.InFlightPosition.X, wall.xMin - 10, wall.xMax + 10);
+            });
+        }
+
+        [Fact]
         public void TheDestroyersShrapnelTurnsWithItsSpin()
         {
             game.Do(() =>

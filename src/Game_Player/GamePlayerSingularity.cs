@@ -185,8 +185,8 @@ namespace Outpost_Defender.Game_Player
 
             rollCount = 0; 
 
-            // Rotates the right-stick input by the current roll, so pitch and turn follow the
-            // craft's tilted axes. At zero roll, pitch maps to X and left/right maps to Y.
+            // Mixes the right-stick input by the current roll. Every scene starts the craft level at
+            // a roll of -90 degrees, and there pitch maps to X and left/right maps to Y.
             float cosOfZRotation = (float)System.Math.Cos(zrtRotation);
             float sinOfZRotation = (float)System.Math.Sin(zrtRotation);
 

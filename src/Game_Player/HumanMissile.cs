@@ -202,11 +202,12 @@ namespace Outpost_Defender.Game_Player
         public Vector3 Exp2Characteristics = new Vector3(0.3f, 0.5f, 0.0f);
 
         /// <summary>
-        /// This overload leaves MyHumanMissileManager unset, while Fire and Update read
-        /// MyGamePlayer through it.
+        /// This overload takes the game player's missile manager, through which Fire and Update
+        /// read MyGamePlayer.
         /// </summary>
         public HumanMissile(GamePlayerSingularity gamePlayer, OutpostDefender arialGuardian, string modelAssetName)
         {
+            MyHumanMissileManager = gamePlayer.MyHumanMissileManager;
             MyArialGuardian = arialGuardian;
             MyEModel = new eModel(this, modelAssetName);
 
@@ -303,7 +304,7 @@ namespace Outpost_Defender.Game_Player
         }
         
         /// <summary>
-        /// Only this overload sets MyHumanMissileManager, which Fire and updatePosition depend on.
+        /// This overload is given MyHumanMissileManager, which Fire and updatePosition depend on.
         /// </summary>
         public HumanMissile(HumanMissileManager manager, string modelAssetName)
         {
@@ -549,11 +550,11 @@ namespace Outpost_Defender.Game_Player
 
         /// <summary>
         /// This can be called several times in a single Update, by lifetime, bounds, scenery and
-        /// enemy checks. Each call sets the same flags again and plays the sound again if effects
-        /// are enabled.
+        /// enemy checks. Only the first call starts the explosion and plays its sound.
         /// </summary>
         public void StartExplosion()
         {
+            if (IsExploding) return;
             IsExploding = true;
             MyShrapnelManager.IsExploding = true;
 
@@ -621,14 +622,13 @@ namespace Outpost_Defender.Game_Player
                             for (int j = 0; j < boundsCount; j++)
                             {
                                 CdVolumeSingularity bound = persistentGamePiece.MyCdVolumeManager.MyCdVolumes[j];
-                                // The tests are strict and require the missile box to lie wholly
-                                // inside the bound on every axis, not merely to overlap it. A
-                                // missile larger than a volume never triggers it.
-                                if (spheroidXMin > bound.xMin && spheroidXMax < bound.xMax)
+                                // The missile box has to overlap the bound on every axis, so a
+                                // volume thinner than the missile still stops it.
+                                if (spheroidXMax > bound.xMin && spheroidXMin < bound.xMax)
                                 {
-                                    if(spheroidYMin > bound.yMin && spheroidYMax < bound.yMax)
+                                    if(spheroidYMax > bound.yMin && spheroidYMin < bound.yMax)
                                     {
-                                        if (spheroidZMin > bound.zMin && spheroidZMax < bound.zMax)
+                                        if (spheroidZMax > bound.zMin && spheroidZMin < bound.zMax)
                                         {
                                             StartExplosion();
                                         }
@@ -684,11 +684,11 @@ namespace Outpost_Defender.Game_Player
                             float npcZMin = npcSpheroidSingularity.SelectedPosition.Z - npcRadius;
                             float npcZMax = npcSpheroidSingularity.SelectedPosition.Z + npcRadius;
 
-                            if (spheroidXMin > npcXMin && spheroidXMax < npcXMax)
+                            if (spheroidXMax > npcXMin && spheroidXMin < npcXMax)
                             {
-                                if(spheroidYMin > npcYMin && spheroidYMax < npcYMax)
+                                if(spheroidYMax > npcYMin && spheroidYMin < npcYMax)
                                 {
-                                    if(spheroidZMin > npcZMin && spheroidZMax < npcZMax)
+                                    if(spheroidZMax > npcZMin && spheroidZMin < npcZMax)
                                     {
                                         npcSingularity.StartExplosion();
                                         this.StartExplosion();
@@ -707,21 +707,20 @@ namespace Outpost_Defender.Game_Player
 
                             int cuboidCount = npcSingularity.MyCuboidManager.MyCuboids.Count;
 
-                            // The bounds are reset once per NPC, not once per cuboid, so cuboid j
-                            // is tested against the combined box of cuboids 0 through j. With no
-                            // cuboids, the infinities leave the test false.
-                            npcXMin = float.PositiveInfinity;
-                            npcXMax = float.NegativeInfinity;
-
-                            npcYMin = float.PositiveInfinity;
-                            npcYMax = float.NegativeInfinity;
-
-                            npcZMin = float.PositiveInfinity;
-                            npcZMax = float.NegativeInfinity;
-
                             for (int j = 0; j < cuboidCount; j++)
                             {
                                 Cuboid cuboid = npcSingularity.MyCuboidManager.MyCuboids[j];
+
+                                // The bounds are reset for each cuboid, so each one is tested on
+                                // its own box.
+                                npcXMin = float.PositiveInfinity;
+                                npcXMax = float.NegativeInfinity;
+
+                                npcYMin = float.PositiveInfinity;
+                                npcYMax = float.NegativeInfinity;
+
+                                npcZMin = float.PositiveInfinity;
+                                npcZMax = float.NegativeInfinity;
 
                                 // This is refreshed before reading Locations so that the eight
                                 // corners match the NPC's current placement.
@@ -760,13 +759,13 @@ namespace Outpost_Defender.Game_Player
                                     }
                                 }
 
-                                // Like the sphere test above, this requires containment, not
-                                // overlap, of the missile box within the enemy box.
-                                if (spheroidXMin > npcXMin && spheroidXMax < npcXMax)
+                                // Like the sphere test above, this requires overlap of the missile
+                                // box with the enemy box.
+                                if (spheroidXMax > npcXMin && spheroidXMin < npcXMax)
                                 {
-                                    if (spheroidYMin > npcYMin && spheroidYMax < npcYMax)
+                                    if (spheroidYMax > npcYMin && spheroidYMin < npcYMax)
                                     {
-                                        if (spheroidZMin > npcZMin && spheroidZMax < npcZMax)
+                                        if (spheroidZMax > npcZMin && spheroidZMin < npcZMax)
                                         {
                                             npcSingularity.StartExplosion();
                                             this.StartExplosion();

@@ -88,9 +88,9 @@ namespace Outpost_Defender.Npc
         public void NewRound()
         {
             roundNumber++;
-            // Worked example: initial -6, increment 1 and round 2 give -8. The increment is
-            // subtracted to grow the speed in the negative direction.
-            forwardSpeed = InitialForwardSpeed - (speedIncrement * roundNumber);
+            // Worked example: initial -6, increment -1 and round 2 give -8. The increment is
+            // negative, so adding it grows the speed in the negative direction.
+            forwardSpeed = InitialForwardSpeed + (speedIncrement * roundNumber);
         }
         public AlienMissileManager(NpcSingularity npc, int version)
         {

@@ -315,6 +315,7 @@ namespace Outpost_Defender.Npc
             MyName = str.NotFound;
 
             MyAlienMissileManager = missileManager;
+            MyShrapnelManager = new ShrapnelManager(this);
             initPositionVectors();
         }
 
@@ -466,12 +467,13 @@ namespace Outpost_Defender.Npc
             InFlightPosition += newPosition;
         }
         /// <summary>
-        /// Switches to Exploding, so the Hunting block does not run on later updates. Each call
-        /// adds ExplosionPoints to the target's score, so several hits in one update each add
-        /// points. MyGamePlayerTarget must be non-null.
+        /// Switches to Exploding, so the Hunting block does not run on later updates. Only the first
+        /// call adds ExplosionPoints to the target's score, so several hits in one update score
+        /// once. MyGamePlayerTarget must be non-null.
         /// </summary>
         public void StartExplosion()
         {
+            if (MyMissileState == MissileState.Exploding) return;
             MyMissileState = MissileState.Exploding;
             MyShrapnelManager.IsExploding = true;
             MyShrapnelManager.IsExpired = false;
@@ -535,13 +537,12 @@ namespace Outpost_Defender.Npc
                 {
                     IsVisible = true;
 
-                    // target closest game player
+                    // target a game player in range
                     if (MyGamePlayerTarget == null)
                     {
-                        // The loop does not stop after a launch, and the state is not rechecked
-                        // inside it. Every later player in range also triggers the launch block,
-                        // so the last in-range player in list order becomes the target.
-                        // DistanceToTarget ends up holding the last distance computed.
+                        // The loop stops at the first launch, so the first live player in range,
+                        // in list order, becomes the target and DistanceToTarget holds its
+                        // distance.
                         for (int i = 0; i < MyGamePlayerTargets.MyGamePlayers.Count; i++)
                         {
                             GamePlayerSingularity gamePlayer = MyGamePlayerTargets.MyGamePlayers[i];
@@ -574,6 +575,7 @@ namespace Outpost_Defender.Npc
                                 // play alien missile launch sound effect
                                 if (Program.Sounds.PlaySoundEffects)
                                     Program.Sounds.AlienMissileLaunch.Play(amlCharacteristics.X, amlCharacteristics.Y, amlCharacteristics.Z);
+                                break;
                             }
                         }
                     }

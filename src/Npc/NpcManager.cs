@@ -228,9 +228,9 @@ namespace Outpost_Defender.Npc
                             dy = (int)missile.yCurrentPosition - (int)activeGamePlayer.RunTimePosition.Y;
                             dz = (int)missile.zCurrentPosition - (int)activeGamePlayer.RunTimePosition.Z;
 
-                            // The products are int, so they overflow before widening to long once
-                            // an axis gap exceeds about 26,000.
-                            d2 = dx * dx + dy * dy + dz * dz;
+                            // The products are taken as long, so a large axis gap does not
+                            // overflow.
+                            d2 = (long)dx * dx + (long)dy * dy + (long)dz * dz;
 
                             if (d2 < minDistance)
                                 minDistance = d2;
@@ -239,15 +239,15 @@ namespace Outpost_Defender.Npc
                 }
 
                 // Beeps only when some hunting missile is within a squared distance of 10^12; with
-                // none, minDistance stays long.MaxValue and no beep plays.
-                if(minDistance > 0 && minDistance < 1000000000000L)
+                // none, minDistance stays long.MaxValue and no beep plays. It is checked once a
+                // frame, after the last NPC, when minDistance covers every NPC's missiles.
+                if(npcIndex == MyNpcs.Count - 1 && minDistance > 0 && minDistance < 1000000000000L)
                 {
                     // Squared 500,000 gives sqrt(1000)*2, about 63 frames; nearer missiles beep
                     // faster. Integer division makes any squared distance under 500 give 0.
                     timeBetweenBeeps = (int) Math.sqrt(minDistance/500L)*2; 
 
-                    // Counts frames since the last beep; the count runs once per NPC per frame, so
-                    // more NPCs make beeps come sooner.
+                    // Counts frames since the last beep.
                     if (timeSinceLastBeep++ > timeBetweenBeeps)
                     {
                         timeSinceLastBeep = 0;

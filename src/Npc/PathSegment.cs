@@ -360,12 +360,11 @@ namespace Outpost_Defender.Npc
 
 
         public int LoopCount { get; set; }
-        public float InitialTime { get; set; }
+        public int InitialTime { get; set; }
         public void InitiateSegment(Vector3 actualPosition)
         {
-            // TickCount is a millisecond int that wraps after about 24.9 days. A float holds whole
-            // numbers exactly only up to 16,777,216, about 4.7 hours of uptime; beyond that,
-            // elapsed times lose precision.
+            // TickCount is a millisecond int that wraps after about 24.9 days; it is kept as an
+            // int, so the elapsed time in Update stays exact across the wrap.
             InitialTime = Environment.TickCount;
             SegmentActive = true;
             SegmentComplete = false;
@@ -387,7 +386,7 @@ namespace Outpost_Defender.Npc
         }
         public bool SegmentComplete { get; set; }
         
-        public float SystemTime
+        public int SystemTime
         { get{ return Environment.TickCount; } }
         public float SegmentTimeElapsed { get; set; }
         public Vector3 DesiredPosition { get; set; }
