@@ -196,8 +196,7 @@ namespace Outpost_Defender.Tests
 
                 Assert.True(turned > 0);
                 Assert.Equal(first.Length(), later.Length(), 1);
-                double angle = MathHelper.ToDegrees((float)System.Math.Acos(Vector3.Dot(Vector3.Normalize(first), Vector3.Normalize(later))));
-                Assert.Equal(turned, angle, 0);
+                Assert.Equal(turned, Outpost_Defender.Math.angleBetween(first, later), 0);
             });
         }
 
