@@ -86,9 +86,9 @@ namespace Outpost_Defender.Collision_Detection
             get
             {
                 return new Vector3(
-                    (float)xPositionOffset,
-                    (float)yPositionOffset,
-                    (float)zPositionOffset );
+                    xPositionOffset,
+                    yPositionOffset,
+                    zPositionOffset );
             }
             set
             {

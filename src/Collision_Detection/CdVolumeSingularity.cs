@@ -287,7 +287,6 @@ namespace Outpost_Defender.Collision_Detection
         /// it when the piece turns.
         /// </summary>
         public Vector3 CdVolumePosition { get {
-                Vector3 rotationOffset = SelectedRotation;
                 Vector3 pieceRelativePos = SelectedPosition;
 
                 Vector3 rotatedOffset = Vector3.Transform(this.PositionOffsetV3, CdVolumeRotationMatrix);

@@ -99,15 +99,15 @@ namespace Outpost_Defender.Collision_Detection
         /// <summary>
         /// The offset is stored as an int slider value, so setting 1.7 keeps 1.
         /// </summary>
-        public float xPositionOffset { get { return (float)PositionOffsetModel.Axes3D[Program.MaterialIndex.xAxis].SliderVal; } set { PositionOffsetModel.Axes3D[Program.MaterialIndex.xAxis].SliderVal = (int)value; } }
+        public float xPositionOffset { get { return PositionOffsetModel.Axes3D[Program.MaterialIndex.xAxis].SliderVal; } set { PositionOffsetModel.Axes3D[Program.MaterialIndex.xAxis].SliderVal = (int)value; } }
         /// <summary>
         /// When both the game piece and player parents are set, the player's value wins because it
         /// is read last. A cuboid with only an NPC parent gets no parent position here.
         /// </summary>
         public float xPosition { get { float p_f = 0.0f; if (MyGamePieceParent != null) p_f = MyGamePieceParent.xPosition; if (MyGamePlayerParent != null) p_f = MyGamePlayerParent.xPosition; return p_f + xPositionOffset; } }
-        public float yPositionOffset { get { return (float)PositionOffsetModel.Axes3D[Program.MaterialIndex.yAxis].SliderVal; } set { PositionOffsetModel.Axes3D[Program.MaterialIndex.yAxis].SliderVal = (int)value; } }
+        public float yPositionOffset { get { return PositionOffsetModel.Axes3D[Program.MaterialIndex.yAxis].SliderVal; } set { PositionOffsetModel.Axes3D[Program.MaterialIndex.yAxis].SliderVal = (int)value; } }
         public float yPosition { get { float p_f = 0.0f; if (MyGamePieceParent != null) p_f = MyGamePieceParent.yPosition; if (MyGamePlayerParent != null) p_f = MyGamePlayerParent.yPosition; return p_f + yPositionOffset; } }
-        public float zPositionOffset { get { return (float)PositionOffsetModel.Axes3D[Program.MaterialIndex.zAxis].SliderVal; } set { PositionOffsetModel.Axes3D[Program.MaterialIndex.zAxis].SliderVal = (int)value; } }
+        public float zPositionOffset { get { return PositionOffsetModel.Axes3D[Program.MaterialIndex.zAxis].SliderVal; } set { PositionOffsetModel.Axes3D[Program.MaterialIndex.zAxis].SliderVal = (int)value; } }
         public float zPosition { get { float p_f = 0.0f; if (MyGamePieceParent != null) p_f = MyGamePieceParent.zPosition; if (MyGamePlayerParent != null) p_f = MyGamePlayerParent.zPosition; return p_f + zPositionOffset; } }
         public Vector3 PositionV3 { get { return new Vector3(xPosition, yPosition, zPosition); } }
         public Vector3 PositionOffsetV3 { get { return new Vector3(xPositionOffset, yPositionOffset, zPositionOffset); } set { xPositionOffset = value.X; yPositionOffset = value.Y; zPositionOffset = value.Z; } }

@@ -319,7 +319,6 @@ namespace Outpost_Defender.Collision_Detection
         {
             get
             {
-                Vector3 selectedRotation = SelectedRotation;
                 Vector3 selectedPosition = SelectedPosition;
                 // The offset, including its drift, is rotated with the owner, so the pieces spread
                 // out along the owner's orientation.

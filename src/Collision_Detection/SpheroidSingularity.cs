@@ -188,7 +188,6 @@ namespace Outpost_Defender.Collision_Detection
         }
         public void Draw(Camera camera)
         {
-            Vector3 selectedRotation = SelectedRotation;
             Vector3 selectedPosition = SelectedPosition;
             Matrix rotateMatrix = SpheroidRotationMatrix;
             Vector3 selectedEffectPosition = selectedPosition + Vector3.Transform(PositionOffset, rotateMatrix);

@@ -658,11 +658,10 @@ namespace Outpost_Defender.Game
             if (remainingScore < 0)
                 remainingScore = 0;
 
-            var x = remainingScore;
             colIdx = 0;
 
-            if (x < 600) PrintColor = CautiousHeight;
-            if (x < 200) PrintColor = DangerouslyLow;
+            if (remainingScore < 600) PrintColor = CautiousHeight;
+            if (remainingScore < 200) PrintColor = DangerouslyLow;
 
             for (int i = 0; i < HundredKDivisors.Length; i++)
             {

@@ -214,8 +214,6 @@ namespace Outpost_Defender.Game_Player
             // Only obstacle cuboids whose centres are within this distance of the craft's cuboid
             // position get the per-corner test.
             float distanceThreshold = 1500f;
-            bool CollisionOccurred = true;
-            if (CollisionOccurred)
             {
                 for (int k = 0; k < MyCuboidManager.MyCuboids.Count; k++)
                 {
@@ -326,8 +324,6 @@ namespace Outpost_Defender.Game_Player
                 }
             }
 
-            bool HumanMissileOne = true;
-            if (HumanMissileOne)
             {
                 for (int k = 0; k < MySpheroidManager.MySpheroids.Count; k++)
                 {

@@ -293,8 +293,7 @@ namespace Outpost_Defender.Game_Player
 
             // Update always reads MySpheroids[0] as the missile's collision sphere, so this
             // spheroid has to be the first one added.
-            int ID = 0;
-            SpheroidSingularity spheroidSinularity = new SpheroidSingularity(MySpheroidManager, ID);
+            SpheroidSingularity spheroidSinularity = new SpheroidSingularity(MySpheroidManager, 0);
             spheroidSinularity.IsVisible = true;
             spheroidSinularity.MyRadiusModel.SetScaleV3(5);
             MySpheroidManager.MySpheroids.Add(spheroidSinularity);
@@ -388,8 +387,7 @@ namespace Outpost_Defender.Game_Player
             MyShrapnelManager = new ShrapnelManager(this);
 
             // This must be the first spheroid; Update reads it as MySpheroids[0].
-            int ID = 0;
-            SpheroidSingularity spheroidSinularity = new SpheroidSingularity(MySpheroidManager, ID);
+            SpheroidSingularity spheroidSinularity = new SpheroidSingularity(MySpheroidManager, 0);
             spheroidSinularity.IsVisible = true;
             spheroidSinularity.MyRadiusModel.ScaleV3 = new Vector3(5);
             MySpheroidManager.MySpheroids.Add(spheroidSinularity);

@@ -207,8 +207,7 @@ namespace Outpost_Defender.Materials
         {
             #region DRAW MESH
             {
-                Vector3 cameraPosition = Vector3.Zero;
-                cameraPosition = camera.MyPosition;
+                Vector3 cameraPosition = camera.MyPosition;
 
                 #region WORK MATRIX
                 {

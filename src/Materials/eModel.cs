@@ -298,7 +298,7 @@ namespace Outpost_Defender.Materials
                 {
                     // Integer game piece positions are converted to floats.
                     iVector3 iv3 = MyGamePiece.FastPosition();
-                    return new Vector3( (float)iv3.X, (float)iv3.Y, (float)iv3.Z );
+                    return new Vector3( iv3.X, iv3.Y, iv3.Z );
                 }
 
                 if ( MyGamePlayer != null )

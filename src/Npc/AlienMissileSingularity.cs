@@ -334,8 +334,7 @@ namespace Outpost_Defender.Npc
             // asset name is used.
             int begin = modelAssetName.LastIndexOf("\\") + 1;
             int end = modelAssetName.Length;
-            int differential = end - begin;
-            MyName = modelAssetName.Substring(begin, differential);
+            MyName = modelAssetName.Substring(begin, end - begin);
 
             // give default colors to alien missile
             MyEModel.MyMeshes[0].MyMaterial.MyColorModelManager.MyColorModels[Program.MaterialIndex.AmbientIndex].Red = 0.101960786f;
@@ -419,10 +418,7 @@ namespace Outpost_Defender.Npc
         public Matrix RotateTowardsMatrix(Vector3 targetPosition, Vector3 currentPosition)
         {
             Matrix m = new Matrix();
-            Vector3 sp = targetPosition; // X, Y and Z coordinates of the target
-            Vector3 cp = currentPosition; // The objects current coordinates
-            
-            m.Forward = Vector3.Normalize(cp - sp);
+            m.Forward = Vector3.Normalize(currentPosition - targetPosition);
             m.Right = Vector3.Normalize(Vector3.Cross(m.Forward, Vector3.Up));
             m.Up = Vector3.Normalize(Vector3.Cross(m.Right, m.Forward));
 
@@ -456,9 +452,8 @@ namespace Outpost_Defender.Npc
             // rad on every call. This starts from the -90 degrees set in initPositionVectors.
             zRotationOffset += rotDifferential;
 
-            Vector3 transformedReferenceVector = Vector3.Zero;
             Vector3 referenceVector = Vector3.Forward;
-            transformedReferenceVector = Vector3.Transform(referenceVector, rotationMatrix);
+            Vector3 transformedReferenceVector = Vector3.Transform(referenceVector, rotationMatrix);
             Vector3 newPosition = transformedReferenceVector * ForwardSpeed;
 
             // Adds to the in-flight position. CurrentPosition reads this value only outside the
@@ -687,7 +682,7 @@ namespace Outpost_Defender.Npc
                         float MzTarget = zCurrentPosition + awareness;
 
                         // explode both the spheroid and the NPC if collision occured
-                        if (mxTarget > mx && mxTarget > mx && MxTarget < Mx && myTarget > my && MyTarget < My && mzTarget > mz && MzTarget < Mz && BarrelClearanceTime < 0)
+                        if (mxTarget > mx && MxTarget < Mx && myTarget > my && MyTarget < My && mzTarget > mz && MzTarget < Mz && BarrelClearanceTime < 0)
                         {
                             npcTarget.IsExploding = true;
                             npcTarget.MyShrapnelManager.IsExploding = true;
@@ -695,7 +690,7 @@ namespace Outpost_Defender.Npc
 
                             // Hitting an NPC adds 1000 to the target's score. StartExplosion below
                             // then adds ExplosionPoints on top of that.
-                            MyGamePlayerTarget.Score += (1000);
+                            MyGamePlayerTarget.Score += 1000;
 
                             StartExplosion();
                         }

@@ -175,7 +175,7 @@ namespace Outpost_Defender.Npc
         }
         public Vector3 PositionRange
         {
-            get { return new Vector3((float)pxPositionRange, (float)pyPositionRange, (float)pzPositionRange); }
+            get { return new Vector3(pxPositionRange, pyPositionRange, pzPositionRange); }
         }
         
         public float rxRotationRange
@@ -192,7 +192,7 @@ namespace Outpost_Defender.Npc
         }
         public Vector3 RotationRange
         {
-            get { return new Vector3((float)rxRotationRange, (float)ryRotationRange, (float)rzRotationRange); }
+            get { return new Vector3(rxRotationRange, ryRotationRange, rzRotationRange); }
         }
         
         public float xScaleRange
@@ -211,7 +211,7 @@ namespace Outpost_Defender.Npc
         }
         public Vector3 ScaleRange
         {
-            get { return new Vector3((float)xScaleRange, (float)yScaleRange, (float)zScaleRange); }
+            get { return new Vector3(xScaleRange, yScaleRange, zScaleRange); }
         }
         
         
@@ -220,7 +220,7 @@ namespace Outpost_Defender.Npc
         public float pzActualPosition { get; set; }
         public Vector3 ActualPosition
         {
-            get { return new Vector3((float)pxActualPosition, (float)pyActualPosition, (float)pzActualPosition); }
+            get { return new Vector3(pxActualPosition, pyActualPosition, pzActualPosition); }
             set { pxActualPosition = value.X; pyActualPosition = value.Y; pzActualPosition = value.Z; }
         }
         
@@ -229,7 +229,7 @@ namespace Outpost_Defender.Npc
         public float rzActualRotation { get; set; }
         public Vector3 ActualRotation
         {
-            get { return new Vector3((float)rxActualRotation, (float)ryActualRotation, (float)rzActualRotation); }
+            get { return new Vector3(rxActualRotation, ryActualRotation, rzActualRotation); }
             set { rxActualRotation = value.X; ryActualRotation = value.Y; rzActualRotation = value.Z; }
         }
 
@@ -238,7 +238,7 @@ namespace Outpost_Defender.Npc
         public float pzCurrentVelocity { get; set; }
         public Vector3 CurrentVelocity
         {
-            get { return new Vector3((float)pxCurrentVelocity, (float)pyCurrentVelocity, (float)pzCurrentVelocity); }
+            get { return new Vector3(pxCurrentVelocity, pyCurrentVelocity, pzCurrentVelocity); }
             set { pxCurrentVelocity = value.X; pyCurrentVelocity = value.Y; pzCurrentVelocity = value.Z; }
         }
         
@@ -247,60 +247,60 @@ namespace Outpost_Defender.Npc
         public float rzCurrentAnglocity { get; set; }
         public Vector3 CurrentAnglocity
         {
-            get { return new Vector3((float)rxCurrentAnglocity, (float)ryCurrentAnglocity, (float)rzCurrentAnglocity); }
+            get { return new Vector3(rxCurrentAnglocity, ryCurrentAnglocity, rzCurrentAnglocity); }
             set { rxCurrentAnglocity = value.X; ryCurrentAnglocity = value.Y; rzCurrentAnglocity = value.Z; }
         }
 
         public float rxCurrentRotation
         {
             // Current and Desired rotation use the same formula and are always equal.
-            get { return rxSegmentStart + rxRotationRange * (float)SegmentTraversed; }
+            get { return rxSegmentStart + rxRotationRange * SegmentTraversed; }
         }
         public float ryCurrentRotation
         {
-            get { return rySegmentStart + ryRotationRange * (float)SegmentTraversed; }
+            get { return rySegmentStart + ryRotationRange * SegmentTraversed; }
         }
         public float rzCurrentRotation
         {
-            get { return rzSegmentStart + rzRotationRange * (float)SegmentTraversed; }
+            get { return rzSegmentStart + rzRotationRange * SegmentTraversed; }
         }
         public Vector3 CurrentRotation
         {
-            get { return new Vector3((float)rxCurrentRotation, (float)ryCurrentRotation, (float)rzCurrentRotation); }
+            get { return new Vector3(rxCurrentRotation, ryCurrentRotation, rzCurrentRotation); }
         }
 
         public float rxDesiredRotation
         {
-            get { return rxSegmentStart + rxRotationRange * (float)SegmentTraversed; }
+            get { return rxSegmentStart + rxRotationRange * SegmentTraversed; }
         }
         public float ryDesiredRotation
         {
-            get { return rySegmentStart + ryRotationRange * (float)SegmentTraversed; }
+            get { return rySegmentStart + ryRotationRange * SegmentTraversed; }
         }
         public float rzDesiredRotation
         {
-            get { return rzSegmentStart + rzRotationRange * (float)SegmentTraversed; }
+            get { return rzSegmentStart + rzRotationRange * SegmentTraversed; }
         }
         public Vector3 DesiredRotation
         {
-            get { return new Vector3((float)rxDesiredRotation, (float)ryDesiredRotation, (float)rzDesiredRotation); }
+            get { return new Vector3(rxDesiredRotation, ryDesiredRotation, rzDesiredRotation); }
         }
 
         public float sxCurrentScale
         {
-            get { return sxSegmentStart + xScaleRange * (float)SegmentTraversed; }
+            get { return sxSegmentStart + xScaleRange * SegmentTraversed; }
         }
         public float syCurrentScale
         {
-            get { return sySegmentStart + yScaleRange * (float)SegmentTraversed; }
+            get { return sySegmentStart + yScaleRange * SegmentTraversed; }
         }
         public float szCurrentScale
         {
-            get { return szSegmentStart + zScaleRange * (float)SegmentTraversed; }
+            get { return szSegmentStart + zScaleRange * SegmentTraversed; }
         }
         public Vector3 CurrentScale
         {
-            get { return new Vector3((float)sxCurrentScale, (float)syCurrentScale, (float)szCurrentScale); }
+            get { return new Vector3(sxCurrentScale, syCurrentScale, szCurrentScale); }
         }
 
         public void SetEndpoints(Vector3 endPosition, Vector3 endRotation, Vector3 endScale)

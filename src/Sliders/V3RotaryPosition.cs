@@ -77,19 +77,19 @@ namespace Outpost_Defender.Sliders
 
         public float xRotation
         {
-            get { return MathHelper.ToRadians((float)RotaryAxes[Program.MaterialIndex.xAxis].SliderVal); }
+            get { return MathHelper.ToRadians(RotaryAxes[Program.MaterialIndex.xAxis].SliderVal); }
             set { RotaryAxes[Program.MaterialIndex.xAxis].SliderVal = Convert.ToInt32(MathHelper.ToDegrees(value)); }
         }
         
         public float yRotation
         {
-            get { return MathHelper.ToRadians((float)RotaryAxes[Program.MaterialIndex.yAxis].SliderVal); }
+            get { return MathHelper.ToRadians(RotaryAxes[Program.MaterialIndex.yAxis].SliderVal); }
             set { RotaryAxes[Program.MaterialIndex.yAxis].SliderVal = Convert.ToInt32(MathHelper.ToDegrees(value)); }
         }
         
         public float zRotation
         {
-            get { return MathHelper.ToRadians((float)RotaryAxes[Program.MaterialIndex.zAxis].SliderVal); }
+            get { return MathHelper.ToRadians(RotaryAxes[Program.MaterialIndex.zAxis].SliderVal); }
             set { RotaryAxes[Program.MaterialIndex.zAxis].SliderVal = Convert.ToInt32(MathHelper.ToDegrees(value)); }
         }
 
