@@ -224,11 +224,11 @@ namespace Outpost_Defender.Collision_Detection
                     }
                 }
 
-                Faces = new CoPlane[6];
+                Faces = new CoPlane[NumberSides];
                 RefreshFaces();
                 // Sized for eight corners against six sides of another cuboid.
-                Distances = new float[8, 6];
-                ParallelSideDistances = new float[8, 3];
+                Distances = new float[NumberCorners, NumberSides];
+                ParallelSideDistances = new float[NumberCorners, NumberSideComparisons];
                 ReferenceDistances = new float[3];
                 ReferenceDistances[0] = Vector3.Distance(Locations[0], Locations[1]);
                 ReferenceDistances[1] = Vector3.Distance(Locations[0], Locations[3]);

@@ -162,7 +162,7 @@ namespace Outpost_Defender.Game
             // The cast to float makes the division fractional. For example, 1280 / 720 gives
             // 1.777…, whereas integer division would give 1.
             float aspectRatio = pp.BackBufferWidth / (float)pp.BackBufferHeight;
-            Projection = Matrix.CreatePerspectiveFieldOfView(MathHelper.ToRadians(45), aspectRatio, 0.1f, 80000);
+            Projection = Matrix.CreatePerspectiveFieldOfView(FieldOfView, aspectRatio, 0.1f, 80000);
         }
 
         public Camera(GraphicsDevice graphicsDevice)

@@ -285,7 +285,7 @@ namespace Outpost_Defender.Game_Player
                                 // For each of the 8 corners, a corner is inside only when its
                                 // distances to all three pairs of opposite faces differ in sign,
                                 // meaning it lies between each pair.
-                                for (int a1 = 0; a1 < 8; a1++)
+                                for (int a1 = 0; a1 < Cuboid.NumberCorners; a1++)
                                 {
                                     int numberNegatives = 0;
                                     float master11, slave11, master12, slave12, master21, slave21;

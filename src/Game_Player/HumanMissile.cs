@@ -726,8 +726,7 @@ namespace Outpost_Defender.Game_Player
 
                                 // A cuboid has eight corners. Locations must hold at least eight
                                 // entries.
-                                int vertexCount = 8;
-                                for (int k = 0; k < vertexCount; k++)
+                                for (int k = 0; k < Cuboid.NumberCorners; k++)
                                 {
                                     if (npcXMin > cuboid.Locations[k].X)
                                     {

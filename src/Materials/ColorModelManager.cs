@@ -29,9 +29,8 @@ namespace Outpost_Defender.Materials
 			Program.Script.Index++;
 			Program.Script.Index++;
 
-            int numColorModels = 4;
             MyColorModels = new List<XnaColorModel>();
-            for (int x = 0; x < numColorModels; x++)
+            for (int x = 0; x < Program.MaterialIndex.NumberColorModels; x++)
             {
                 MyColorModels.Add(new XnaColorModel(x));
             }

@@ -46,10 +46,9 @@ namespace Outpost_Defender.Materials
             ModelName = Program.Script.Directives[ Program.Script.Index++ ];
             // Always reads exactly four components; one directive between the name and the
             // components is skipped.
-            int how_many = 4;
             Program.Script.Index++;
             MyColorComponents = new List<VirtualXnaColorComponent>();
-            for ( int i = 0; i < how_many; i++ )
+            for ( int i = 0; i < Program.MaterialIndex.NumberColorComponents; i++ )
                 MyColorComponents.Add( new VirtualXnaColorComponent( i ) );
         }
 

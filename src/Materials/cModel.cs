@@ -44,18 +44,18 @@ namespace Outpost_Defender.Materials
                     // sample a stale texture left from another part.
                     if (tag.Texture != null)
                     {
-                        setEffectParameterV1(effectCopy, "BasicTexture", tag.Texture);
-                        setEffectParameterV1(effectCopy, "TextureEnabled", true);
+                        setEffectParameterV1(effectCopy, Program.EffectParameters.BasicTexture, tag.Texture);
+                        setEffectParameterV1(effectCopy, Program.EffectParameters.TextureEnabled, true);
                     }
                     else
                     {
-                        setEffectParameterV1(effectCopy, "TextureEnabled", false);
+                        setEffectParameterV1(effectCopy, Program.EffectParameters.TextureEnabled, false);
                     }
 
                     // DiffuseColor is a Vector3 and SpecularPower a float; an effect without the
                     // parameter is left as it is.
-                    setEffectParameterV1(effectCopy, "DiffuseColor", tag.Color);
-                    setEffectParameterV1(effectCopy, "SpecularPower", tag.SpecularPower);
+                    setEffectParameterV1(effectCopy, Program.EffectParameters.DiffuseColor, tag.Color);
+                    setEffectParameterV1(effectCopy, Program.EffectParameters.SpecularPower, tag.SpecularPower);
 
                     part.Effect = effectCopy;
                 }
@@ -179,10 +179,10 @@ namespace Outpost_Defender.Materials
                     }
                     else
                     {
-                        setEffectParameterV1(effect, "World", worldMatrix);
-                        setEffectParameterV1(effect, "View", View);
-                        setEffectParameterV1(effect, "Projection", Projection);
-                        setEffectParameterV1(effect, "CameraPosition", CameraPosition);
+                        setEffectParameterV1(effect, Program.EffectParameters.World, worldMatrix);
+                        setEffectParameterV1(effect, Program.EffectParameters.View, View);
+                        setEffectParameterV1(effect, Program.EffectParameters.Projection, Projection);
+                        setEffectParameterV1(effect, Program.EffectParameters.CameraPosition, CameraPosition);
                         MyMaterialV1.SetEffectParametersV1(effect);
                     }
 

@@ -64,11 +64,9 @@ namespace Outpost_Defender.Sliders
             // one.
             Program.Script.Index++;
             
-            int nAxes = 3;
-            
             Axes3D = new List<VirtualLinearPosition>();
 
-            for (int axisIndex = 0; axisIndex < nAxes; axisIndex++)
+            for (int axisIndex = 0; axisIndex < Program.MaterialIndex.NumberPositionAxes; axisIndex++)
             {
                 Axes3D.Add(new VirtualLinearPosition(axisIndex));                
             }

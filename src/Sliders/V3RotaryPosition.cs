@@ -18,7 +18,7 @@ namespace Outpost_Defender.Sliders
                 return "rY Axis ";
             else if (axisIndex == Program.MaterialIndex.zAxis) 
                 return "rZ Axis ";
-            return "Not Found";
+            return str.NotFound;
         }
         
         public List<VirtualRotaryPositionSlider> RotaryAxes { get; set; }
@@ -35,13 +35,12 @@ namespace Outpost_Defender.Sliders
         {   
             MyName = Program.Script.Directives[Program.Script.Index++];
 
-            Int32 myRotaryPositionCount = 3;
             // Skips the script line that holds a count; three axes are always built whatever that
             // line says.
             Program.Script.Index++;
 
             RotaryAxes = new List<VirtualRotaryPositionSlider>();
-            for (Int32 c = 0; c < myRotaryPositionCount; c++)
+            for (Int32 c = 0; c < Program.MaterialIndex.NumberPositionAxes; c++)
             {
                 RotaryAxes.Add(new VirtualRotaryPositionSlider(0f));
             }            
