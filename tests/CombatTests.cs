@@ -206,7 +206,7 @@ namespace Outpost_Defender.Tests
             game.Do(() =>
             {
                 var npcs = LoadCombat();
-                var missile = npcs.MyNpcs[0].MyAlienMissileManager.MyAlienMissles[0];
+                var missile = npcs.MyNpcs[0].MyAlienMissileManager.MyAlienMissiles[0];
 
                 // From the start pose the player is within the Destroyer's activation distance.
                 Assert.Equal(MissileState.Arming, missile.MyMissileState);

@@ -124,17 +124,17 @@ namespace Outpost_Defender.Collision_Detection
                 int vertexIndexStart = contents.IndexOf(VertexListHeader);
                 int vertexIndexEnd = contents.IndexOf("Polygon");
 
-                string vertexlessThridString;
+                string vertexListString;
 
                 // Both markers must be found; otherwise no vertices are parsed and Locations stays
                 // null.
                 if (vertexIndexStart > -1 && vertexIndexEnd > -1)
                 {
-                    vertexlessThridString =
+                    vertexListString =
                         contents.Substring(vertexIndexStart + VertexListHeader.Length,
                             vertexIndexEnd - (vertexIndexStart + VertexListHeader.Length));
 
-                    string[] xyzArray = vertexlessThridString.Split(',');
+                    string[] xyzArray = vertexListString.Split(',');
 
                     RawVertexData = new List<Vector3>();
 

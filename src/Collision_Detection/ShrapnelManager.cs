@@ -106,9 +106,9 @@ namespace Outpost_Defender.Collision_Detection
             Reset();
         }
 
-        public ShrapnelManager(AlienMissileSingularity alienMissle)
+        public ShrapnelManager(AlienMissileSingularity alienMissile)
         {
-            MyAlienMissile = alienMissle;
+            MyAlienMissile = alienMissile;
             MyShrapnel = new List<ShrapnelSingularity>();
             Reset();
         }

@@ -158,29 +158,28 @@ namespace Outpost_Defender.Collision_Detection
             get { return MyScale.ScaleV3; }
             set { MyScale.SetScaleV3(value); }
         }
-        public int TimeElapased { get { return MyShrapnelManager.TimeElapsed; } }
         public float xScalocity
         {
             get { return MyScalocity.Axes3D[Program.MaterialIndex.xAxis].SliderVal; }
             set { MyScalocity.Axes3D[Program.MaterialIndex.xAxis].SliderVal = (int)value; }
         }
         /// <summary>
-        /// Worked example: scalocity 5, TimeElapased 40 and calibration 0.1 add 20 to the scale on
+        /// Worked example: scalocity 5, TimeElapsed 40 and calibration 0.1 add 20 to the scale on
         /// that axis.
         /// </summary>
-        public float xScalarChange { get { return xScalocity * TimeElapased * ScalocityCalibration; } }
+        public float xScalarChange { get { return xScalocity * TimeElapsed * ScalocityCalibration; } }
         public float yScalocity
         {
             get { return MyScalocity.Axes3D[Program.MaterialIndex.yAxis].SliderVal; }
             set { MyScalocity.Axes3D[Program.MaterialIndex.yAxis].SliderVal = (int)value; }
         }
-        public float yScalarChange { get { return yScalocity * TimeElapased * ScalocityCalibration; } }
+        public float yScalarChange { get { return yScalocity * TimeElapsed * ScalocityCalibration; } }
         public float zScalocity
         {
             get { return MyScalocity.Axes3D[Program.MaterialIndex.zAxis].SliderVal; }
             set { MyScalocity.Axes3D[Program.MaterialIndex.zAxis].SliderVal = (int)value; }
         }
-        public float zScalarChange { get { return zScalocity * TimeElapased * ScalocityCalibration; } }
+        public float zScalarChange { get { return zScalocity * TimeElapsed * ScalocityCalibration; } }
         public Vector3 ScalarChange { get { return new Vector3(xScalarChange, yScalarChange, zScalarChange); } }
         /// <summary>
         /// Takes the name and asset name from the next two script directives in order, which moves

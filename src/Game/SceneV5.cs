@@ -90,7 +90,7 @@ namespace Outpost_Defender.Game
         static int fgLeft, fgTop, fgWidth, fgHeight;
         static int gnWidth, gnHeight, gnLeft, gnTop;
         static Rectangle raFuelGauge;
-        static Rectangle raGuageNeele;
+        static Rectangle raGuageNeedle;
 
         static int ltLeft, ltTop;
         static Rectangle[] raUpdateTime;
@@ -553,8 +553,8 @@ namespace Outpost_Defender.Game
 
 
             // NeedleOrigin is zero, so the needle rotates about its texture's top-left corner.
-            // raGuageNeele is anchored at the dial's center.
-            Program.MyArialGuardian.MySpriteBatch.Draw(Program.Textures.GuageNeedle, raGuageNeele, null, Color.White,
+            // raGuageNeedle is anchored at the dial's center.
+            Program.MyArialGuardian.MySpriteBatch.Draw(Program.Textures.GuageNeedle, raGuageNeedle, null, Color.White,
                 this.ActiveGamePlayer.MyFuelLevel, NeedleOrigin, SpriteEffects.None, 0);
             Program.MyArialGuardian.MySpriteBatch.Draw(Program.Textures.GuageCenter, raFuelGauge, Color.White);
 
@@ -929,7 +929,7 @@ namespace Outpost_Defender.Game
             gnLeft = fgLeft + fgWidth / 2;
             gnTop = fgTop + fgHeight / 2;
             raFuelGauge = new Rectangle(fgLeft, fgTop, fgWidth, fgHeight);
-            raGuageNeele = new Rectangle(gnLeft, gnTop, gnWidth, gnHeight);
+            raGuageNeedle = new Rectangle(gnLeft, gnTop, gnWidth, gnHeight);
             #endregion
 
             #region Mission Failure

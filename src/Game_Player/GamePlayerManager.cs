@@ -49,8 +49,8 @@ namespace Outpost_Defender.Game_Player
             // The player count is the next script directive. Convert.ToInt32 throws on non-numeric
             // text, and 0 or a negative number leaves the list empty, so Update and Draw then do
             // nothing.
-            int iGPs = Convert.ToInt32(Program.Script.Directives[Program.Script.Index++]);
-            for (int iGPs_ = 0; iGPs_ < iGPs; iGPs_++)
+            int numGamePlayers = Convert.ToInt32(Program.Script.Directives[Program.Script.Index++]);
+            for (int iGamePlayer = 0; iGamePlayer < numGamePlayers; iGamePlayer++)
             {
                 // Each player is built in turn and may read its own script directives, so the
                 // count must come first.

@@ -55,7 +55,7 @@ namespace Outpost_Defender.Game_Player
         public bool PlayingSadSong { get { return playingSadSong; } set { playingSadSong = value; } }
 
         private bool collisionOccurred = false;
-        public bool CollisionOccured { get { return collisionOccurred; } set { collisionOccurred = value; } }
+        public bool CollisionOccurred { get { return collisionOccurred; } set { collisionOccurred = value; } }
 
         public void Reset()
         {
@@ -169,7 +169,7 @@ namespace Outpost_Defender.Game_Player
             }
 
             ForwardSpeed = Program.ActiveGamePadState.ThumbSticks.Left.Y * forwardSpeedGain;
-            float yawSpeed = Program.ActiveGamePadState.ThumbSticks.Left.X * sideSpeedGain;
+            float sideSpeed = Program.ActiveGamePadState.ThumbSticks.Left.X * sideSpeedGain;
 
             float leftRoll = Program.ActiveGamePadState.Triggers.Left * rollSpeedGain;
             float pitchSpeed = Program.ActiveGamePadState.ThumbSticks.Right.Y * upDownSpeedGain;
@@ -205,10 +205,9 @@ namespace Outpost_Defender.Game_Player
                 Vector3 forward = Vector3.Forward;
                 Vector3 velocity = Vector3.Transform(forward, orientation) * ForwardSpeed;
                 // The left stick X moves the craft along its local down axis, not by turning it.
-                // The name yaw is only a name.
-                Vector3 yaw = Vector3.Transform(Vector3.Down, orientation) * yawSpeed;
+                Vector3 sideways = Vector3.Transform(Vector3.Down, orientation) * sideSpeed;
                 RunTimePosition += velocity;
-                RunTimePosition += yaw;
+                RunTimePosition += sideways;
             }
 
             // Only obstacle cuboids whose centres are within this distance of the craft's cuboid
@@ -271,13 +270,13 @@ namespace Outpost_Defender.Game_Player
                     for (int a = Program.Scenes.MyScene.MyPersistentGamePieceManager.MyGamePieces.Count, l = 0; l < a; l++)
                     {
                         PersistentGamePieceSingularity myPersistentGamePiece = Program.Scenes.MyScene.MyPersistentGamePieceManager.MyGamePieces[l];
-                        for (int itr20 = 0; itr20 < myPersistentGamePiece.MyCuboidManager.MyCuboids.Count; itr20++)
+                        for (int c = 0; c < myPersistentGamePiece.MyCuboidManager.MyCuboids.Count; c++)
                         {
-                            Cuboid persistentGamePieceCuboid = myPersistentGamePiece.MyCuboidManager.MyCuboids[itr20];
+                            Cuboid persistentGamePieceCuboid = myPersistentGamePiece.MyCuboidManager.MyCuboids[c];
                             Vector3 enemyLoc = persistentGamePieceCuboid.Center;
-                            float iDist = System.Math.Abs(Vector3.Distance(myLoc, enemyLoc));
+                            float distance = System.Math.Abs(Vector3.Distance(myLoc, enemyLoc));
 
-                            if (iDist < distanceThreshold)
+                            if (distance < distanceThreshold)
                             {
                                 #region CollisionDetection
                                 CollisionDetection.UpdateDistancesToSlave(myCuboid, persistentGamePieceCuboid);
@@ -285,26 +284,26 @@ namespace Outpost_Defender.Game_Player
                                 // For each of the 8 corners, a corner is inside only when its
                                 // distances to all three pairs of opposite faces differ in sign,
                                 // meaning it lies between each pair.
-                                for (int a1 = 0; a1 < Cuboid.NumberCorners; a1++)
+                                for (int corner = 0; corner < Cuboid.NumberCorners; corner++)
                                 {
                                     int numberNegatives = 0;
                                     float master11, slave11, master12, slave12, master21, slave21;
                                     //For X
-                                    master11 = myCuboid.Distances[a1, 3];
-                                    slave11 = myCuboid.Distances[a1, 1];
+                                    master11 = myCuboid.Distances[corner, Cuboid.LeftSide];
+                                    slave11 = myCuboid.Distances[corner, Cuboid.RightSide];
                                     if ((master11 * slave11) < 0)
                                     {
                                         numberNegatives += 1;
                                     }
-                                    master12 = myCuboid.Distances[a1, 0];
-                                    slave12 = myCuboid.Distances[a1, 5];
+                                    master12 = myCuboid.Distances[corner, Cuboid.TopSide];
+                                    slave12 = myCuboid.Distances[corner, Cuboid.BottomSide];
                                     if ((master12 * slave12) < 0)
                                     {
                                         numberNegatives += 1;
                                     }
                                     //For Y
-                                    master21 = myCuboid.Distances[a1, 4];
-                                    slave21 = myCuboid.Distances[a1, 2];
+                                    master21 = myCuboid.Distances[corner, Cuboid.FrontSide];
+                                    slave21 = myCuboid.Distances[corner, Cuboid.BackSide];
                                     if ((master21 * slave21) < 0)
                                     {
                                         numberNegatives += 1;

@@ -293,10 +293,10 @@ namespace Outpost_Defender.Game_Player
 
             // Update always reads MySpheroids[0] as the missile's collision sphere, so this
             // spheroid has to be the first one added.
-            SpheroidSingularity spheroidSinularity = new SpheroidSingularity(MySpheroidManager, 0);
-            spheroidSinularity.IsVisible = true;
-            spheroidSinularity.MyRadiusModel.SetScaleV3(5);
-            MySpheroidManager.MySpheroids.Add(spheroidSinularity);
+            SpheroidSingularity spheroidSingularity = new SpheroidSingularity(MySpheroidManager, 0);
+            spheroidSingularity.IsVisible = true;
+            spheroidSingularity.MyRadiusModel.SetScaleV3(5);
+            MySpheroidManager.MySpheroids.Add(spheroidSingularity);
             MySpheroidManager.IsVisible = true;
 
             initPositionVectors();
@@ -387,10 +387,10 @@ namespace Outpost_Defender.Game_Player
             MyShrapnelManager = new ShrapnelManager(this);
 
             // This must be the first spheroid; Update reads it as MySpheroids[0].
-            SpheroidSingularity spheroidSinularity = new SpheroidSingularity(MySpheroidManager, 0);
-            spheroidSinularity.IsVisible = true;
-            spheroidSinularity.MyRadiusModel.ScaleV3 = new Vector3(5);
-            MySpheroidManager.MySpheroids.Add(spheroidSinularity);
+            SpheroidSingularity spheroidSingularity = new SpheroidSingularity(MySpheroidManager, 0);
+            spheroidSingularity.IsVisible = true;
+            spheroidSingularity.MyRadiusModel.ScaleV3 = new Vector3(5);
+            MySpheroidManager.MySpheroids.Add(spheroidSingularity);
             MySpheroidManager.IsVisible = true;
 
             initPositionVectors();
@@ -598,18 +598,18 @@ namespace Outpost_Defender.Game_Player
                         int pgpsCount = Program.Scenes.MyScene.MyPersistentGamePieceManager.MyGamePieces.Count;
 
                         // NOTE: As there is only one spheroid on the missile..
-                        SpheroidSingularity spheroidSinularity = MySpheroidManager.MySpheroids[0];
+                        SpheroidSingularity spheroidSingularity = MySpheroidManager.MySpheroids[0];
                         // The half-width of the missile's box is twice the spheroid's x slider
                         // value. A radius value of 5 gives boxes 20 units wide on each axis.
-                        float spheroidRadius = spheroidSinularity.MyRadiusModel.Axes3D[Program.MaterialIndex.xAxis].SliderVal * 2;
-                        float spheroidXMin = spheroidSinularity.SelectedPosition.X - spheroidRadius;
-                        float spheroidXMax = spheroidSinularity.SelectedPosition.X + spheroidRadius;
+                        float spheroidRadius = spheroidSingularity.MyRadiusModel.Axes3D[Program.MaterialIndex.xAxis].SliderVal * 2;
+                        float spheroidXMin = spheroidSingularity.SelectedPosition.X - spheroidRadius;
+                        float spheroidXMax = spheroidSingularity.SelectedPosition.X + spheroidRadius;
 
-                        float spheroidYMin = spheroidSinularity.SelectedPosition.Y - spheroidRadius;
-                        float spheroidYMax = spheroidSinularity.SelectedPosition.Y + spheroidRadius;
+                        float spheroidYMin = spheroidSingularity.SelectedPosition.Y - spheroidRadius;
+                        float spheroidYMax = spheroidSingularity.SelectedPosition.Y + spheroidRadius;
 
-                        float spheroidZMin = spheroidSinularity.SelectedPosition.Z - spheroidRadius;
-                        float spheroidZMax = spheroidSinularity.SelectedPosition.Z + spheroidRadius;
+                        float spheroidZMin = spheroidSingularity.SelectedPosition.Z - spheroidRadius;
+                        float spheroidZMax = spheroidSingularity.SelectedPosition.Z + spheroidRadius;
 
                         for (int i = 0; i < pgpsCount; i++)
                         {

@@ -20,10 +20,10 @@ namespace Outpost_Defender.Npc
         private int missilesHunting;
         private int roundNumber;
         public NpcSingularity MyNpc { get; set; }
-        public List<AlienMissileSingularity> MyAlienMissles { get; set; }
+        public List<AlienMissileSingularity> MyAlienMissiles { get; set; }
         public string MyName { get; set; }
         public int RearmTime = 200;
-        public bool armNextMissle = true;
+        public bool armNextMissile = true;
         public float ForwardSpeed
         {
             get
@@ -96,17 +96,17 @@ namespace Outpost_Defender.Npc
         {
             MyNpc = npc;
             MyName = MyNpc.MyName;
-            MyAlienMissles = new List<AlienMissileSingularity>();
+            MyAlienMissiles = new List<AlienMissileSingularity>();
             for(int missileIndex = 0; missileIndex < numberAlienMissiles; missileIndex++)
             {
                 AlienMissileSingularity newMissile =
                     new AlienMissileSingularity(this, @"Models/Projectiles/Alien Missile");
-                MyAlienMissles.Add(newMissile);
+                MyAlienMissiles.Add(newMissile);
             }
             // Only the first missile starts armed, and later ones are armed as each predecessor
             // fires.
-            MyAlienMissles[0].MyMissileState = MissileState.Arming;
-            MyAlienMissles[0].TimeToRearm = RearmTime;
+            MyAlienMissiles[0].MyMissileState = MissileState.Arming;
+            MyAlienMissiles[0].TimeToRearm = RearmTime;
         }
         /// <summary>
         /// This overload leaves every missile in its default state and arms none of them.
@@ -114,23 +114,23 @@ namespace Outpost_Defender.Npc
         public AlienMissileManager(NpcSingularity npc, float x)
         {
             MyNpc = npc;
-            MyAlienMissles = new List<AlienMissileSingularity>();
+            MyAlienMissiles = new List<AlienMissileSingularity>();
             for (int missileIndex = 0; missileIndex < numberAlienMissiles; missileIndex++)
             {
                 AlienMissileSingularity newMissile =
                     new AlienMissileSingularity(this, @"Models/Projectiles/Alien Missile");
-                MyAlienMissles.Add(newMissile);
+                MyAlienMissiles.Add(newMissile);
             }
         }
         public void Reset(float missile0Speed, float firingDistance)
         {
-            int count = MyAlienMissles.Count;
+            int count = MyAlienMissiles.Count;
             for (int index = 0; index < count; index++)
             {
-                AlienMissileSingularity alienMissile = MyAlienMissles[index];
+                AlienMissileSingularity alienMissile = MyAlienMissiles[index];
                 alienMissile.Reset();
             }
-            armNextMissle = true;
+            armNextMissile = true;
             forwardSpeed = missile0Speed;
             roundNumber = 0;
             FiringDistance = firingDistance;
@@ -144,13 +144,13 @@ namespace Outpost_Defender.Npc
             MissileScore = 0.0f;
             for (int i = 0; i < numberAlienMissiles; i++)
             {
-                AlienMissileSingularity alienMissile = MyAlienMissles[i];
+                AlienMissileSingularity alienMissile = MyAlienMissiles[i];
                 if (i == 0)
                 {
                     // An idle first missile, in the default state, restarts the arming chain.
                     if (alienMissile.MyMissileState == default(MissileState))
                     {
-                        armNextMissle = true;
+                        armNextMissile = true;
                     }
                 }
                 if (alienMissile.Fired)
@@ -172,14 +172,14 @@ namespace Outpost_Defender.Npc
                     // of the pool.
                     if (i < (numberAlienMissiles - 1))
                     {
-                        armNextMissle = true;
+                        armNextMissile = true;
                     }
                 }
-                else if (armNextMissle)
+                else if (armNextMissile)
                 {
                     alienMissile.MyGamePlayerTargets = Program.Scenes.MyScene.MyGamePlayerManager;
                     alienMissile.TimeToRearm = RearmTime;
-                    armNextMissle = false;
+                    armNextMissile = false;
                     // The flag is cleared after one missile is armed, so at most one missile is
                     // armed per update. Adding the increment is expected to make the speed more
                     // negative.
@@ -206,12 +206,12 @@ namespace Outpost_Defender.Npc
         public void Draw(Outpost_Defender.Game.Camera myCamera)
         {
             int count;
-            if (MyAlienMissles != null)
+            if (MyAlienMissiles != null)
             {
-                count = MyAlienMissles.Count;
+                count = MyAlienMissiles.Count;
                 for (int i = 0; i < count; i++)
                 {
-                    AlienMissileSingularity alienMissile = MyAlienMissles[i];
+                    AlienMissileSingularity alienMissile = MyAlienMissiles[i];
                     // && binds tighter than ||, so the expired-NPC check applies only to the
                     // Arming and Targeting states. Missiles that are clearing the barrel, hunting
                     // or exploding still draw after the NPC expires.

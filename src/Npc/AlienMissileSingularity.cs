@@ -598,7 +598,7 @@ namespace Outpost_Defender.Npc
                 {
                     MyGamePlayerTarget.IsExploding = true;
                     MyGamePlayerTarget.MyShrapnelManager.IsExploding = true;
-                    MyGamePlayerTarget.CollisionOccured = true;
+                    MyGamePlayerTarget.CollisionOccurred = true;
 
                     MyGamePlayerTarget.MyMissionFailure = MissionFailureType.DefeatByEnemy;
                 }

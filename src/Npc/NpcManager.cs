@@ -47,7 +47,7 @@ namespace Outpost_Defender.Npc
         /// Negative, so each round subtracts 1; smaller values are treated as faster, and
         /// MaxMissileSpeed is a lower bound.
         /// </summary>
-        float roundMissileSpeedIncrment = -1; //increase missile speed each round
+        float roundMissileSpeedIncrement = -1; //increase missile speed each round
 
         /// <summary>
         /// Base speed plus increment times round, clamped from below; base 20 in round 5 gives 15,
@@ -57,14 +57,14 @@ namespace Outpost_Defender.Npc
         {
             float baseSpeed = MyNpcs[npcIndex].InitialMissileSpeed;
 
-            float adjustedSpped = baseSpeed + roundMissileSpeedIncrment * roundNumber;
+            float adjustedSpeed = baseSpeed + roundMissileSpeedIncrement * roundNumber;
                         
-            if(adjustedSpped < Program.Npc.MaxMissileSpeed)
+            if(adjustedSpeed < Program.Npc.MaxMissileSpeed)
             {
-                adjustedSpped= Program.Npc.MaxMissileSpeed;
+                adjustedSpeed= Program.Npc.MaxMissileSpeed;
             }
 
-            return adjustedSpped;
+            return adjustedSpeed;
         }
         
         int npcsDestroyed;
@@ -218,9 +218,9 @@ namespace Outpost_Defender.Npc
                 //alien missile beep
                 if (activeGamePlayer.IsExploding == false && activeGamePlayer.IsExpired == false)
                 {
-                    for (int cnt = 0; cnt < npc.MyAlienMissileManager.MyAlienMissles.Count; cnt++)
+                    for (int cnt = 0; cnt < npc.MyAlienMissileManager.MyAlienMissiles.Count; cnt++)
                     {
-                        AlienMissileSingularity missile = npc.MyAlienMissileManager.MyAlienMissles[cnt];
+                        AlienMissileSingularity missile = npc.MyAlienMissileManager.MyAlienMissiles[cnt];
                         if (missile.MyMissileState == MissileState.Hunting)
                         {
                             // Positions are truncated to ints before subtracting.
@@ -274,9 +274,9 @@ namespace Outpost_Defender.Npc
                         NpcSingularity npc = MyNpcs[npcIndex];
                         //activate explosions in any alien missiles that are hunting
                         
-                        for (int cntAliens = 0; cntAliens < npc.MyAlienMissileManager.MyAlienMissles.Count; cntAliens++)
+                        for (int cntAliens = 0; cntAliens < npc.MyAlienMissileManager.MyAlienMissiles.Count; cntAliens++)
                         {
-                            AlienMissileSingularity alienMissile = npc.MyAlienMissileManager.MyAlienMissles[cntAliens];
+                            AlienMissileSingularity alienMissile = npc.MyAlienMissileManager.MyAlienMissiles[cntAliens];
 
                             if (alienMissile.MyMissileState == MissileState.Hunting)
                             {

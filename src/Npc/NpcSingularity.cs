@@ -393,7 +393,7 @@ namespace Outpost_Defender.Npc
             MyAlienMissileManager.Reset(missile0Speed, activationDistance); //04052013
 
             // Set after the manager reset so a missile is ready to fire at once.
-            MyAlienMissileManager.armNextMissle = true;
+            MyAlienMissileManager.armNextMissile = true;
         }
 
         /// <summary>

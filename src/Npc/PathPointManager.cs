@@ -20,7 +20,7 @@ namespace Outpost_Defender.Npc
             get;
             set;
         }
-        public AlienMissileSingularity MyAlienMissle
+        public AlienMissileSingularity MyAlienMissile
         {
             get;
             set;
@@ -93,11 +93,11 @@ namespace Outpost_Defender.Npc
             }
         }
 
-        public PathPointManager(AlienMissileSingularity alienMissle)
+        public PathPointManager(AlienMissileSingularity alienMissile)
         {
             MyPathSegments = new List<PathSegment>();
-            MyAlienMissle = alienMissle;
-            MyName = alienMissle.MyName;
+            MyAlienMissile = alienMissile;
+            MyName = alienMissile.MyName;
             // A missile gets a single fixed segment at the origin with scale 20, so NextSegment
             // always wraps it back to itself.
             MyPathSegments.Add(new PathSegment(Vector3.Zero, Vector3.Zero, new Vector3(20), "0"));
