@@ -230,8 +230,8 @@ namespace Outpost_Defender
 
         #region Camera
         /// <summary>
-        /// Chase-camera offsets relative to the player. The rotations appear to be in degrees,
-        /// judging by the value 90.
+        /// Chase-camera offsets relative to the player. The rotations are in degrees;
+        /// ResetChaseCam converts them to radians.
         /// </summary>
         public class Camera
         {
@@ -275,7 +275,7 @@ namespace Outpost_Defender
         }
         #endregion
 
-        #region FxFile
+        #region FxFiles
         /// <summary>
         /// Content paths for effects, relative to the content root and without extension. Folder
         /// must be initialized before the fields below, and static fields initialize in textual
@@ -472,8 +472,8 @@ namespace Outpost_Defender
             public static Game.SceneV5 MyScene { get; set; }
 
             /// <summary>
-            /// MyIndex presumably indexes Tutorials. Tutorials holds four entries, so valid values
-            /// are 0 through 3.
+            /// MyIndex is the running tutorial's place in Tutorials, and -1 outside the tutorials.
+            /// Tutorials holds four entries, so valid values are 0 through 3.
             /// </summary>
             public static int MyIndex { get; set; }
 
@@ -502,7 +502,8 @@ namespace Outpost_Defender
             public static Song Death;
 
             /// <summary>
-            /// Only X is set, which suggests a single volume is packed into a Vector3.
+            /// X, Y and Z are the volume, pitch and pan passed to SoundEffect.Play; only the volume
+            /// is set.
             /// </summary>
             public static Vector3 DeathVolume = new Vector3(.5f, 0, 0);
 

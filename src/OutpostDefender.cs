@@ -13,7 +13,7 @@ using Outpost_Defender.Game;
 
 namespace Outpost_Defender
 {
-    #region MyVector3
+    #region iVector3
     /// <summary>
     /// Plain integer triple with public mutable fields; it is a reference type, so assigning one
     /// variable to another shares the same instance.
@@ -156,7 +156,7 @@ namespace Outpost_Defender
                 Program.SplashScreens.DrawSplashScreen2 = true;
                 Program.SplashScreens.DrawSplashScreen3 = true;
                 // Environment.TickCount is in milliseconds and wraps after about 24.9 days of
-                // uptime; SplashTimeElapsed is presumably measured from this value.
+                // uptime; SplashTimeElapsed is measured from this value.
                 Program.SplashScreens.SplashTimeStart = Environment.TickCount;
             }
             #endregion
@@ -383,7 +383,7 @@ namespace Outpost_Defender
             }
             #endregion
 
-            #region DRAW SPLASH SCREEN WHILE THE NEW SCENE IS RUNNIN TOO (12 seconds)
+            #region DRAW SPLASH SCREEN WHILE THE NEW SCENE IS RUNNING TOO (12 seconds)
             {
                 // Keeps drawing the splash while flag 3 is set. After the load, the scene updates
                 // underneath but its Draw is skipped by the check above.

@@ -959,7 +959,7 @@ namespace Outpost_Defender.Game
             raNavigateMenu = new Rectangle(nmLeft, nmTop, nmWidth, nmHeight);
             #endregion
 
-            #region Diagnistics
+            #region Diagnostics
             ltLeft = psLeft;
             ltTop = 50 * ScreenHeight / 100;
             raUpdateTime = new Rectangle[]

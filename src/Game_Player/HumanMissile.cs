@@ -104,7 +104,7 @@ namespace Outpost_Defender.Game_Player
         public V3LinearPosition ScaleData { get; set; }
         /// <summary>
         /// The scale setters truncate to int like the position offsets do, so a scale of 159.9 is
-        /// stored as 160's neighbour 159.
+        /// stored as 159.
         /// </summary>
         public float xScale
         {

@@ -27,7 +27,7 @@ namespace Outpost_Defender.Menus
         public ItemOption HighLightedUnSelectedItem;
         public ItemOption HighLightedSelectedItem;
         /// <summary>
-        /// The two start-game variants are built only for the Testing, StartFreeFlight and
+        /// The two start-game variants are built only for the StartTutorial, StartFreeFlight and
         /// StartGame types; Draw picks between them on the highlight flag alone.
         /// </summary>
         public ItemOption UnHighLightedStartGame;
@@ -267,7 +267,7 @@ namespace Outpost_Defender.Menus
 			// models.
 			isSelected = selected;
 
-			#region Item: Testing Menu
+			#region Item: Start Tutorial
 			if (itemType == MenuItemType.StartTutorial)
 			{
 				MyName = "Start Tutorial Menu Option";
