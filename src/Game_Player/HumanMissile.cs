@@ -187,9 +187,9 @@ namespace Outpost_Defender.Game_Player
         public float ForwardSpeed = 1.8f * Program.GamePlayer.ForwardSpeedGain;
 
         /// <summary>
-        /// X, Y and Z are passed in that order as the three Play arguments for the launch sound.
+        /// X, Y and Z are the volume, pitch and pan that Play takes for the launch sound.
         /// </summary>
-        private Vector3 hmCharacteristics = new Vector3(0.7f, 0.0f, 0.0f);
+        private Vector3 launchSoundSettings = new Vector3(0.7f, 0.0f, 0.0f);
         /// <summary>
         /// This is counted in Update calls while in flight. Because age is compared before it is
         /// incremented, the explosion starts on the 752nd in-flight update.
@@ -197,9 +197,9 @@ namespace Outpost_Defender.Game_Player
         private int lifeTime = 750;
 
         /// <summary>
-        /// These are the three Play arguments for the explosion sound, in X, Y, Z order.
+        /// The volume, pitch and pan that Play takes for the explosion sound, as X, Y and Z.
         /// </summary>
-        public Vector3 Exp2Characteristics = new Vector3(0.3f, 0.5f, 0.0f);
+        public Vector3 ExplosionSoundSettings = new Vector3(0.3f, 0.5f, 0.0f);
 
         /// <summary>
         /// This overload takes the game player's missile manager, through which Fire and Update
@@ -531,7 +531,7 @@ namespace Outpost_Defender.Game_Player
             
             if (Program.Sounds.PlaySoundEffects)
             {
-                Program.Sounds.HumanMissileLaunch.Play(hmCharacteristics.X, hmCharacteristics.Y, hmCharacteristics.Z);
+                Program.Sounds.HumanMissileLaunch.Play(launchSoundSettings.X, launchSoundSettings.Y, launchSoundSettings.Z);
             }
 
             // This must come before updatePosition so that the first step of a straight shot uses
@@ -558,7 +558,7 @@ namespace Outpost_Defender.Game_Player
 
             if (Program.Sounds.PlaySoundEffects)
             {
-                Program.Sounds.HumanMissileExplosion.Play(Exp2Characteristics.X, Exp2Characteristics.Y, Exp2Characteristics.Z);    
+                Program.Sounds.HumanMissileExplosion.Play(ExplosionSoundSettings.X, ExplosionSoundSettings.Y, ExplosionSoundSettings.Z);    
             }
             
 

@@ -272,15 +272,15 @@ namespace Outpost_Defender.Npc
             ScaleData = new V3LinearPosition(new Vector3(40), "Scale");
 
             // initialize shrapnel manager
-            ShrapnelConfiguration SC = new ShrapnelConfiguration();
-            SC.assetName = "Shrapnel\\F302\\Splosion";
-            SC.Manager = MyShrapnelManager;
-            SC.Index = 0;
-            SC.Scale = new V3LinearPosition(new Vector3(5), "Scale");
-            SC.Scalocity = new V3LinearPosition(new Vector3(10), "Scalocity");
+            ShrapnelConfiguration shrapnelConfig = new ShrapnelConfiguration();
+            shrapnelConfig.assetName = "Shrapnel\\F302\\Splosion";
+            shrapnelConfig.Manager = MyShrapnelManager;
+            shrapnelConfig.Index = 0;
+            shrapnelConfig.Scale = new V3LinearPosition(new Vector3(5), "Scale");
+            shrapnelConfig.Scalocity = new V3LinearPosition(new Vector3(10), "Scalocity");
             // The shrapnel model gets its own material colours here. Each piece is added once, on
             // every call to this method.
-            ShrapnelSingularity Shrapnel = new ShrapnelSingularity(SC);
+            ShrapnelSingularity Shrapnel = new ShrapnelSingularity(shrapnelConfig);
             Shrapnel.MyEModel.MyMeshes[0].MyMaterial.MyColorModelManager.MyColorModels[Program.MaterialIndex.AmbientIndex].Red = 0.2f;
             Shrapnel.MyEModel.MyMeshes[0].MyMaterial.MyColorModelManager.MyColorModels[Program.MaterialIndex.AmbientIndex].Green = 0.627f;
             Shrapnel.MyEModel.MyMeshes[0].MyMaterial.MyColorModelManager.MyColorModels[Program.MaterialIndex.AmbientIndex].Blue = 0.102f;
@@ -307,8 +307,8 @@ namespace Outpost_Defender.Npc
             BarrelClearanceTime = MyAlienMissileManager.RearmTime;
         }
 
-        Vector3 amlCharacteristics = new Vector3(0.99f, 0, 0);
-        Vector3 ameCharacteristics = new Vector3(0.3f, 0, 0);
+        Vector3 launchSoundSettings = new Vector3(0.99f, 0, 0);
+        Vector3 explosionSoundSettings = new Vector3(0.3f, 0, 0);
 
         public AlienMissileSingularity(AlienMissileManager missileManager)
         {
@@ -476,7 +476,7 @@ namespace Outpost_Defender.Npc
 
             // play alien missile explosion sound effect
             if (Program.Sounds.PlaySoundEffects)
-                Program.Sounds.AlienMissileExplosion.Play(ameCharacteristics.X, ameCharacteristics.Y, ameCharacteristics.Z);
+                Program.Sounds.AlienMissileExplosion.Play(explosionSoundSettings.X, explosionSoundSettings.Y, explosionSoundSettings.Z);
         }
         /// <summary>
         /// Returns the missile to Dormant and clears its target and launch flags. FiringDistance
@@ -569,7 +569,7 @@ namespace Outpost_Defender.Npc
 
                                 // play alien missile launch sound effect
                                 if (Program.Sounds.PlaySoundEffects)
-                                    Program.Sounds.AlienMissileLaunch.Play(amlCharacteristics.X, amlCharacteristics.Y, amlCharacteristics.Z);
+                                    Program.Sounds.AlienMissileLaunch.Play(launchSoundSettings.X, launchSoundSettings.Y, launchSoundSettings.Z);
                                 break;
                             }
                         }
