@@ -149,48 +149,11 @@ namespace Outpost_Defender.Collision_Detection
                         RawVertexData.Add(new Vector3(x, y, z));
                     }
 
-                    Locations = new List<Vector3>();
                     // With no owning piece Locations stays empty, leaving the bounds at
-                    // MaxValue/MinValue, an empty inverted box.
-                    if (MyGamePiece != null)
-                        for (int cnt = 0; cnt < RawVertexData.Count; cnt++)
-                        {
-                            // Scale, then the same rotation and position that Draw uses; row-vector
-                            // matrices apply left to right, so changing the order moves the vertices.
-                            Locations.Add(Vector3.Transform(RawVertexData[cnt] * MyScaleModel.ScaleV3,
-                                CdVolumeRotationMatrix
-                                *
-                                Matrix.CreateTranslation(CdVolumePosition)));
-                        }
-
-                    // Starting from the extremes makes the first vertex set every bound.
-                    xMin = float.MaxValue;
-                    yMin = float.MaxValue;
-                    zMin = float.MaxValue;
-                    xMax = float.MinValue;
-                    yMax = float.MinValue;
-                    zMax = float.MinValue;
-
-                    for (int cnt = 0; cnt < Locations.Count; cnt++)
-                    {
-                        if (xMin > Locations[cnt].X)
-                            xMin = Locations[cnt].X;
-
-                        if (yMin > Locations[cnt].Y)
-                            yMin = Locations[cnt].Y;
-
-                        if (zMin > Locations[cnt].Z)
-                            zMin = Locations[cnt].Z;
-
-                        if (xMax < Locations[cnt].X)
-                            xMax = Locations[cnt].X;
-
-                        if (yMax < Locations[cnt].Y)
-                            yMax = Locations[cnt].Y;
-
-                        if (zMax < Locations[cnt].Z)
-                            zMax = Locations[cnt].Z;
-                    }
+                    // MaxValue/MinValue, an empty inverted box. Otherwise CalculateMinMax places
+                    // one location per vertex and takes the bounds from them.
+                    Locations = MyGamePiece != null ? new List<Vector3>(RawVertexData) : new List<Vector3>();
+                    CalculateMinMax();
                 }
 
                 // Loaded even when the vertex markers were missing, but skipped if the file could
@@ -216,6 +179,8 @@ namespace Outpost_Defender.Collision_Detection
         /// </summary>
         public void CalculateMinMax()
         {
+            // Scale, then the same rotation and position that Draw uses; row-vector matrices apply
+            // left to right, so changing the order moves the vertices.
             Matrix placement = CdVolumeRotationMatrix * Matrix.CreateTranslation(CdVolumePosition);
             xMin = float.MaxValue;
             yMin = float.MaxValue;
