@@ -87,18 +87,6 @@ namespace Outpost_Defender.Tests
             });
         }
 
-        /// <summary>
-        /// Runs one frame with the right stick held as given and returns how the craft turned.
-        /// </summary>
-        Vector3 TurnWithRightStick(Vector2 stick)
-        {
-            Vector3 before = Player.RunTimeRotation;
-            GameFixture.Pad(GameFixture.Sticks(Vector2.Zero, stick));
-            game.Frames(1);
-            GameFixture.Pad(new GamePadState());
-            return Player.RunTimeRotation - before;
-        }
-
         [Fact]
         public void AtTheStartingRollTheRightStickPitchesWithUpAndDownAndTurnsWithLeftAndRight()
         {
@@ -106,10 +94,10 @@ namespace Outpost_Defender.Tests
             {
                 game.LoadScene(Program.Scenes.FileNames.FreeFlight);
                 Assert.Equal(-MathHelper.PiOver2, Player.RunTimeRotation.Z, 2);
-                Vector3 pitched = TurnWithRightStick(Vector2.UnitY);
+                Vector3 pitched = game.TurnWithRightStick(Vector2.UnitY);
                 Assert.Equal(System.Math.Abs(Program.GamePlayer.UpDownSpeedGain), System.Math.Abs(pitched.X), 4);
                 Assert.Equal(0, pitched.Y, 4);
-                Vector3 turned = TurnWithRightStick(Vector2.UnitX);
+                Vector3 turned = game.TurnWithRightStick(Vector2.UnitX);
                 Assert.Equal(0, turned.X, 4);
                 Assert.Equal(System.Math.Abs(Program.GamePlayer.LeftRightSpeedGain), System.Math.Abs(turned.Y), 4);
             });

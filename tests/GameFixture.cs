@@ -116,6 +116,20 @@ namespace Outpost_Defender.Tests
         }
 
         /// <summary>
+        /// Runs one frame with the right stick held as given and returns how the scene's player
+        /// craft turned.
+        /// </summary>
+        public Vector3 TurnWithRightStick(Vector2 stick)
+        {
+            var player = Program.Scenes.MyScene.ActiveGamePlayer;
+            Vector3 before = player.RunTimeRotation;
+            Pad(Sticks(Vector2.Zero, stick));
+            Frames(1);
+            Pad(new GamePadState());
+            return player.RunTimeRotation - before;
+        }
+
+        /// <summary>
         /// Ends the splash that stays over a new scene, as its timeout does.
         /// </summary>
         public void EndSplash()

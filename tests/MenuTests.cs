@@ -42,16 +42,6 @@ namespace Outpost_Defender.Tests
             return Assert.Single(looks, look => Matrices(look).GetValueMatrixArray(3)[0] != default).MyEModel.MyAssetName;
         }
 
-        // Pitch change of one frame with the right stick pushed up.
-        float Pitch(Game_Player.GamePlayerSingularity player)
-        {
-            float before = player.xRotation;
-            GameFixture.Pad(GameFixture.Sticks(Vector2.Zero, Vector2.UnitY));
-            game.Frames(1);
-            GameFixture.Pad(new GamePadState());
-            return player.xRotation - before;
-        }
-
         [Fact]
         public void DPadMovesTheHighlightOneItemAPressAndStopsAtTheFirstAndLastItem()
         {
@@ -149,12 +139,11 @@ namespace Outpost_Defender.Tests
             {
                 Program.GamePlayer.LookInversion = true;
                 game.LoadScene(Program.Scenes.FileNames.MenuScene);
-                var player = Program.Scenes.MyScene.ActiveGamePlayer;
                 Highlight(Program.LookInversionIndex);
 
-                float inverted = Pitch(player);
+                float inverted = game.TurnWithRightStick(Vector2.UnitY).X;
                 game.Tap(Buttons.A);
-                float plain = Pitch(player);
+                float plain = game.TurnWithRightStick(Vector2.UnitY).X;
 
                 Assert.False(Program.GamePlayer.LookInversion);
                 Assert.NotEqual(0, inverted);
